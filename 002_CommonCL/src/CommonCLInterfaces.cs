@@ -1,7 +1,7 @@
-using TordalorXmlCL.Client.Request_v1;
-using TordalorXmlCL.Client.Response_v1;
-using TordalorXmlCL.VAN.VanRequest_v1;
-using TordalorXmlCL.VAN.VanResponse_v1;
+using SpsXmlCL.Client.Request_v1;
+using SpsXmlCL.Client.Response_v1;
+using SpsXmlCL.VAN.VanRequest_v1;
+using SpsXmlCL.VAN.VanResponse_v1;
 using System;
 
 namespace CommonCL

@@ -9,7 +9,7 @@ using PdfSharp.Pdf;
 using PdfSharp.Drawing;
 
 using SpsXmlCL;
-using SpsXmlCL.VAN;
+using SpsXmlCL.VAN.VanRequest_v1;
 using SpsXmlCL.Client;
 using SpsXmlCL.Client.Response_v1;
 

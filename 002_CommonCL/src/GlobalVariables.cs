@@ -17,8 +17,8 @@ namespace CommonCL
         public static VanRequest_v1.ApplicationProfileType _applicationProfile;
         public const string APPLICATION_NAME = "Fenrerix Connect Desktop";
         public const string APPLICATION_KEY = "00000000-0000-0000-0000-000000000000";
-        public static VanResponse_v1.CytaNixModuleFeeatureType[] _moduleFeatures;
-        public static VanRequest_v1.CytaNixModuleType _module;
+        public static CytaNixModuleFeeatureType[] _moduleFeatures;
+        public static CytaNixModuleType _module;
         public static CardPresentService cardPresentEMVService;
         public static Settings _settings;
         public static ManualResetEvent _evtRegistered;
@@ -50,8 +50,8 @@ namespace CommonCL
         public static bool SemiIntegrated = false;
         public static enumDeviceType DeviceType = enumDeviceType.Undefined;
 
-        static private List<VanRequest_v1.VirtualCheckPaymentType.OriginatorType> _originators;
-        static public List<VanRequest_v1.VirtualCheckPaymentType.OriginatorType> Originators
+        static private List<VirtualCheckPaymentType.OriginatorType> _originators;
+        static public List<VirtualCheckPaymentType.OriginatorType> Originators
         {
             get { return _originators; }
             set
@@ -64,7 +64,7 @@ namespace CommonCL
             }
         }
 
-        public static event VanRequest_v1.VirtualCheckPaymentType.OriginatorsUpdatedEventHandler OriginatorsUpdatedEvent;
+        public static event VirtualCheckPaymentType.OriginatorsUpdatedEventHandler OriginatorsUpdatedEvent;
 
         public static bool IsEMV
         {

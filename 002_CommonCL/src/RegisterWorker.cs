@@ -1,7 +1,8 @@
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
-using SpsXmlCL.VAN;
+using SpsXmlCL.VAN.VanRequest_v1;
+using SpsXmlCL.VAN.VanResponse_v1;
 
 namespace CommonCL
 {

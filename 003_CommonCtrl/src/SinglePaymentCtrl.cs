@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TordalorXmlCL.Client.Request_v1;
+using SpsXmlCL.Client.Request_v1;
 using System.Globalization;
 
 

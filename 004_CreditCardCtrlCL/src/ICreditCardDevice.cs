@@ -1,6 +1,6 @@
 using System;
 using CommonCL;
-using CommonCtrlCL;
+using CommonCtrl;
 
 namespace CreditCardCtrlCL
 {

@@ -9,7 +9,7 @@ using System.Data;
 using SpsXmlCL.VAN.VanResponse_v1;
 using SpsXmlCL.VAN.VanRequest_v1;
 using SpsXmlCL;
-using CommonCtrlCL;
+using CommonCtrl;
 using System.Diagnostics;
 using System.Threading;
 using PublisherCL;

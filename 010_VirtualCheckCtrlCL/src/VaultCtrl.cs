@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using CommonCL;
 using CommonCtrl;
 
-using TordalorXmlCL.VAN.VanRequest_v1;
-using TordalorXmlCL.Client.Request_v1;
+using SpsXmlCL.VAN.VanRequest_v1;
+using SpsXmlCL.Client.Request_v1;
 
 namespace VirtualCheckCtrlCL
 {

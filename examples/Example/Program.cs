@@ -13,8 +13,10 @@ namespace Example
 			switch ( verb ) {
 				case "wcfhost":
 					return WcfHostVerb();
+				case "common":
+					return CommonVerb( args );
 				default:
-					Console.WriteLine( "usage: Example wcfhost" );
+					Console.WriteLine( "usage: Example wcfhost | common <text> <card number>" );
 					return 2;
 			}
 		}
