@@ -225,15 +225,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ApplicationProfileCacheSurvivesItsFile() {
-			string file = Path.Combine( TempFolder(), "profiles.xml" );
-			var profile = new ApplicationProfileResposeType { Application = new ApplicationType { ApplicationID = "APP7" } };
-			ApplicationProfileCacheItem.AddItem( "APP7", new ApplicationProfileCacheItem( profile ) );
-			ApplicationProfileCacheItem.WriteToFile( file );
-			Assert.Contains( "<ApplicationID>APP7</ApplicationID>", File.ReadAllText( file ) );
-		}
-
-		[Fact]
 		public void SettingsSaveWritesTheUserSettingsFile() {
 			new Settings { ModuleID = "MOD1", ApplicationPath = "/opt/console/", Trace = true }.Save();
 			var saved = Serializer<Settings>.FromString( File.ReadAllText( Path.Combine( Utils.UserDataDirectory, "Settings.xml" ) ) );

@@ -10,14 +10,24 @@ namespace SpsXmlCL.VAN.VanRequest_v1
     {
         public ApplicationProfileType ApplicationProfile { get; set; }
         public ReceiptQueryType EMVReceiptQuery { get; set; }
+        /// <summary>
+        /// The module that registers itself with this request.
+        /// </summary>
+        public CytaNixModuleType CytaNixModule { get; set; }
 
         public class ApplicationProfileType
         {
         }
     }
 
+    /// <summary>
+    /// The console module and the application it belongs to, as sent for registration.
+    /// </summary>
     public class CytaNixModuleType
     {
+        public string ModuleID { get; set; }
+        public string ApplicationName { get; set; }
+        public string ApplicationKey { get; set; }
     }
 
     public class CreditCardPaymentType

@@ -5,6 +5,11 @@ namespace SpsXmlCL.VAN.VanResponse_v1
     /// </summary>
     public class VanResponse_v1
     {
+        /// <summary>
+        /// Answer to a registration: the module's access token and its features.
+        /// </summary>
+        public string AccessToken { get; set; }
+        public CytaNixModuleFeeatureType[] ModuleFeatures { get; set; }
     }
 
     public class ApplicationProfileResposeType
