@@ -82,7 +82,12 @@ namespace CommonCtrl
             _isoWorker = new IsoCountryWorker();
             _isoWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(_isoWorker_RunWorkerCompleted);
             
+            // The completion sets the event that the accessors wait on. Posted back to a UI thread
+            // that is waiting in an accessor, it would never run, so it runs on a pool thread.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             _isoWorker.RunWorkerAsync();
+            SynchronizationContext.SetSynchronizationContext(context);
         }
 
         void _isoWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)

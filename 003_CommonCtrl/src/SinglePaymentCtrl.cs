@@ -37,7 +37,7 @@ namespace CommonCtrl
                         _ui.Reference1.Enabled = ffReference1.Enabled;
                     SetupLeftControl("ffReference1", _ui.Reference1.Enabled, _ui.Reference1.Visible);
 
-                    SetupRightControl("ffTotal", false, true);
+                    SetupRightControl("ffGrandTotal", false, true);
                     SetupRightControl("ffSubtotal", _ui.Amount.Enabled, _ui.Amount.Visible);
                     SetupRightControl("ffTax", _ui.TaxAmount.Enabled, _ui.TaxAmount.Visible);
                     SetupRightControl("ffShipping", _ui.ShippingAmount.Enabled, _ui.ShippingAmount.Visible);

@@ -15,8 +15,10 @@ namespace Example
 					return WcfHostVerb();
 				case "common":
 					return CommonVerb( args );
+				case "billing":
+					return BillingVerb( args );
 				default:
-					Console.WriteLine( "usage: Example wcfhost | common <text> <card number>" );
+					Console.WriteLine( "usage: Example wcfhost | common | billing" );
 					return 2;
 			}
 		}
