@@ -436,6 +436,7 @@ namespace CreditCardCtrlCL
             try
             {
                 ICreditCardDevice device = this.CreditCardDevice;
+                device.EventLog = EventLog;
                 // The device gets amount|transaction type|merchant ID|merchant key. A non-zero
                 // result stops the capture and shows the device's message.
                 int ret = device.BeforeCaptureData(TotalAmountControl.TotalAmount + "|" + _creditCardPayment.TransactionBase.TransactionType.ToString() + "|" + _creditCardPayment.Merchant.MerchantID + "|" + _creditCardPayment.Merchant.MerchantKey);

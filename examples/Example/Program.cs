@@ -17,8 +17,10 @@ namespace Example
 					return CommonVerb( args );
 				case "billing":
 					return BillingVerb( args );
+				case "card":
+					return CardVerb( args );
 				default:
-					Console.WriteLine( "usage: Example wcfhost | common | billing" );
+					Console.WriteLine( "usage: Example wcfhost | common | billing | card" );
 					return 2;
 			}
 		}
