@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CommonCL;
 using CommonCtrl;
@@ -34,41 +32,6 @@ namespace Tests
 	public class CardTests
 	{
 		public const string Swipe = "%B4111111111111111^DOE/JOHN^3012101?;4111111111111111=3012101?";
-
-		/// <summary>
-		/// Once a form of type T opens (a modal dialog too), acts on it from the dialog's own loop.
-		/// A driver loaded from its own file has types of its own: they are matched by name.
-		/// </summary>
-		internal static void WhenShown<T>( Action<Form> act ) where T : Form {
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += ( s, e ) => {
-				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault( f => f.Visible && f.GetType().FullName == typeof( T ).FullName );
-				if ( form != null ) {
-					timer.Stop();
-					act( form );
-				}
-			};
-			timer.Start();
-		}
-
-		static void Run( string arguments ) {
-			Process.Start( new ProcessStartInfo( "xdotool", arguments ) { UseShellExecute = false } ).WaitForExit();
-		}
-
-		/// <summary>
-		/// Types a line into the window, through the X server, as a keyboard-wedge reader does. The
-		/// X server without a window manager sends keys to the window under the pointer.
-		/// </summary>
-		public static void Type( Form window, string text ) {
-			Run( "mousemove " + ( window.Left + 20 ) + " " + ( window.Top + 20 ) );
-			Run( "type --delay 2 \"" + text + "\"" );
-			Run( "key Return" );
-		}
-
-		static void Click( LinkLabel link ) {
-			typeof( LinkLabel ).GetMethod( "OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance )
-				.Invoke( link, new object[] { new LinkLabelLinkClickedEventArgs( link.Links[0] ) } );
-		}
 
 		static CreditCardCtrl CardEntry( ICreditCardDevice device, IBillingInformation billing, ITotalAmount total ) {
 			return new CreditCardCtrl {
@@ -114,7 +77,7 @@ namespace Tests
 			var total = new SinglePaymentCtrl { TransactionBase = new TransactionBaseType { Amount = 12.5 } };
 			var card = CardEntry( reader, billing, total );
 			using ( UI.Show( card ) ) {
-				WhenShown<frmKeyboardCardSwipe>( f => Type( f, Swipe ) );
+				UI.WhenShown<frmKeyboardCardSwipe>( f => UI.Type( f, Swipe ) );
 				UI.Find<Button>( card, "btnSwipe" ).PerformClick();
 				Assert.Equal( "XXXXXXXXXXXX1111", UI.Find<FormFieldCtrl>( card, "ffCardNumber" ).Value );
 				Assert.Equal( "1230", card.CreditCardPayment.CardExpirationDate );
@@ -128,11 +91,11 @@ namespace Tests
 		[Fact]
 		public void KeyboardReaderReportsABadSwipeAndACancel() {
 			var reader = new GenericKeyboardSwipeReader { EventLog = new CommonCL.EventLog( Path.GetTempPath(), false ) };
-			WhenShown<frmKeyboardCardSwipe>( f => Type( f, "%B4111111111111112^DOE/JOHN^3012101?" ) );
+			UI.WhenShown<frmKeyboardCardSwipe>( f => UI.Type( f, "%B4111111111111112^DOE/JOHN^3012101?" ) );
 			Assert.Equal( 2, reader.CaptureData( "" ) );
 			Assert.Equal( "Invalid swipe.  Please try again.", reader.Message );
 
-			WhenShown<frmKeyboardCardSwipe>( f => Click( UI.Find<LinkLabel>( f, "lblCancel" ) ) );
+			UI.WhenShown<frmKeyboardCardSwipe>( f => UI.Click( UI.Find<LinkLabel>( f, "lblCancel" ) ) );
 			Assert.Equal( 1, reader.CaptureData( "" ) );
 		}
 
@@ -147,7 +110,7 @@ namespace Tests
 				Assert.True( vault.IsValid() );
 				Assert.Equal( "4111111111111111|1230", vault.VaultProcess.Data );
 
-				Click( UI.Find<LinkLabel>( vault, "llblEdit" ) );
+				UI.Click( UI.Find<LinkLabel>( vault, "llblEdit" ) );
 				number.Value = "5500000000000004";
 				Assert.True( vault.IsValid() );
 				Assert.Equal( "5500000000000004|1230", vault.VaultProcess.Data );
@@ -161,7 +124,7 @@ namespace Tests
 				var controller = new Controller();
 				using ( var wizard = new QuickWizard() )
 				using ( var dialog = new frmAvsCvvVoid { AvsCvvFailure = failure, Controller = controller, Wizard = wizard } ) {
-					WhenShown<frmAvsCvvVoid>( f => {
+					UI.WhenShown<frmAvsCvvVoid>( f => {
 						Assert.Equal( "Neither street address nor ZIP code matches", UI.Find<Label>( f, "lblAvsResult" ).Text );
 						Assert.Equal( "CVV matches", UI.Find<Label>( f, "lblCvvResult" ).Text );
 						if ( choice == "timeout" ) wizard.Show();

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -38,6 +39,54 @@ namespace Tests
 
 		public static T Find<T>( Control parent, string name ) where T : Control {
 			return (T)parent.Controls.Find( name, true ).Single();
+		}
+
+		/// <summary>
+		/// Once a form of type T opens (a modal dialog too), acts on it from the dialog's own loop.
+		/// A driver loaded from its own file has types of its own: they are matched by name. A
+		/// dialog still open 15 s later is closed, so that the test fails instead of hanging.
+		/// </summary>
+		internal static void WhenShown<T>( Action<Form> act ) where T : Form {
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			int ticks = 0;
+			bool acted = false;
+			timer.Tick += ( s, e ) => {
+				Form[] dialogs = Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.Modal ).ToArray();
+				if ( ++ticks > 150 ) {
+					timer.Stop();
+					foreach ( Form dialog in dialogs )
+						dialog.Close();
+					return;
+				}
+				Form form = dialogs.FirstOrDefault( f => f is T || f.GetType().FullName == typeof( T ).FullName );
+				if ( form != null && !acted ) {
+					acted = true;
+					act( form );
+				}
+				else if ( acted && dialogs.Length == 0 ) {
+					timer.Stop();
+				}
+			};
+			timer.Start();
+		}
+
+		static void Run( string arguments ) {
+			Process.Start( new ProcessStartInfo( "xdotool", arguments ) { UseShellExecute = false } ).WaitForExit();
+		}
+
+		/// <summary>
+		/// Types a line into the window, through the X server, as a keyboard-wedge reader does. The
+		/// X server without a window manager sends keys to the window under the pointer.
+		/// </summary>
+		internal static void Type( Form window, string text ) {
+			Run( "mousemove " + ( window.Left + 20 ) + " " + ( window.Top + 20 ) );
+			Run( "type --delay 2 \"" + text + "\"" );
+			Run( "key Return" );
+		}
+
+		internal static void Click( LinkLabel link ) {
+			typeof( LinkLabel ).GetMethod( "OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance )
+				.Invoke( link, new object[] { new LinkLabelLinkClickedEventArgs( link.Links[0] ) } );
 		}
 
 		public static UIField Field() {

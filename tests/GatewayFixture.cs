@@ -72,11 +72,12 @@ namespace Tests
 			_server.WaitForExit();
 		}
 
+		// The gateway's domain goes with the process: unloading it under Mono can stall the exit.
 		public void Dispose() {
-			AppDomain.Unload( _domain );
 			Stop();
 		}
 	}
+
 	[CollectionDefinition( "Gateway" )]
 	public class GatewayCollection : ICollectionFixture<GatewayFixture>
 	{

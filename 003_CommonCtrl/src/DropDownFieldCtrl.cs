@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace CommonCtrl
 {
     /// <summary>
-    /// A labelled drop-down list of texts. Value is the chosen text; setting it to a text that is
-    /// not in Items, or before Items, clears the choice. When there is something to choose, IsValid
+    /// A labelled drop-down list of texts. Value is the chosen text, or null; setting it to a text
+    /// that is not in Items, or before Items, clears the choice. When there is something to choose, IsValid
     /// wants a choice and otherwise shows ValidationErrorMessage.
     /// </summary>
     public partial class DropDownFieldCtrl : UserControl, ISupportsValidation
@@ -43,7 +43,7 @@ namespace CommonCtrl
 
         public string Value
         {
-            get { return cboValue.SelectedIndex < 0 ? "" : (string)cboValue.SelectedItem; }
+            get { return (string)cboValue.SelectedItem; }
             set { cboValue.SelectedIndex = _items == null ? -1 : Array.IndexOf(_items, value); }
         }
 
@@ -75,7 +75,7 @@ namespace CommonCtrl
         // The list column takes whatever the label column leaves.
         void FillValueColumn()
         {
-            tableLayoutPanel1.ColumnStyles[1].Width = SplitSizeType == SizeType.Percent ? 100F - SplitDistance : 100F;
+            tableLayoutPanel1.ColumnStyles[1].Width = SplitSizeType == SizeType.Percent && SplitDistance < 100F ? 100F - SplitDistance : 100F;
         }
 
         public bool IsValid()

@@ -65,7 +65,7 @@ namespace CommonCtrl
         // The value column takes whatever the label column leaves.
         void FillValueColumn()
         {
-            tableLayoutPanel1.ColumnStyles[1].Width = SplitSizeType == SizeType.Percent ? 100F - SplitDistance : 100F;
+            tableLayoutPanel1.ColumnStyles[1].Width = SplitSizeType == SizeType.Percent && SplitDistance < 100F ? 100F - SplitDistance : 100F;
         }
 
         /// <summary>

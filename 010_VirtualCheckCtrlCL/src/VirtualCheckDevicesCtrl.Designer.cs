@@ -40,6 +40,7 @@ namespace VirtualCheckCtrlCL
             this.clbDevices.Name = "clbDevices";
             this.clbDevices.Size = new System.Drawing.Size(562, 179);
             this.clbDevices.TabIndex = 0;
+            this.clbDevices.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clbDevices_ItemCheck);
             this.ckbAutoStart.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.ckbAutoStart.AutoSize = true;
             this.ckbAutoStart.Location = new System.Drawing.Point(10, 209);

@@ -32,7 +32,7 @@ namespace Example
 
 		/// <summary>
 		/// Shows the step in a form until OK finds it valid; with --ok the form presses its own OK
-		/// button once shown.
+		/// button a second after it is shown.
 		/// </summary>
 		static bool ShowStep( Control step, Func<bool> isValid, string[] args ) {
 			var form = new Form { Text = step.Text, Width = 900, Height = 500 };
@@ -45,7 +45,9 @@ namespace Example
 			form.Controls.Add( step );
 			form.Controls.Add( ok );
 			if ( Array.IndexOf( args, "--ok" ) > 0 ) {
-				form.Shown += ( s, e ) => ok.PerformClick();
+				var timer = new Timer { Interval = 1000 };
+				timer.Tick += ( s, e ) => { timer.Stop(); ok.PerformClick(); };
+				form.Shown += ( s, e ) => timer.Start();
 			}
 			return form.ShowDialog() == DialogResult.OK;
 		}

@@ -19,8 +19,10 @@ namespace Example
 					return BillingVerb( args );
 				case "card":
 					return CardVerb( args );
+				case "check":
+					return CheckVerb( args );
 				default:
-					Console.WriteLine( "usage: Example wcfhost | common | billing | card" );
+					Console.WriteLine( "usage: Example wcfhost | common | billing | card | check" );
 					return 2;
 			}
 		}
