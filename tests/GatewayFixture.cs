@@ -9,30 +9,49 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Starts the payment-gateway stand-in (stubs/VanServer) on a free loopback port and points
-	/// the VanUrl setting at it.
+	/// Starts the stand-ins of the payment gateway (stubs/VanServer) and of the publisher service
+	/// (stubs/PublisherService) on free loopback ports, and points the VanUrl setting and the
+	/// publisher client endpoint at them.
 	/// </summary>
 	public class GatewayFixture : IDisposable
 	{
 		public readonly string Extensions = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString() );
 		Process _server;
 		int _port;
+		Process _publisher;
 		AppDomain _domain;
 		Runner _runner;
 
-		public GatewayFixture() {
-			Directory.CreateDirectory( Extensions );
+		static int FreePort() {
 			var probe = new TcpListener( IPAddress.Loopback, 0 );
 			probe.Start();
-			_port = ( (IPEndPoint)probe.LocalEndpoint ).Port;
+			int port = ( (IPEndPoint)probe.LocalEndpoint ).Port;
 			probe.Stop();
+			return port;
+		}
+
+		static Process StartStandIn( string exe, string arguments ) {
+			var process = Process.Start( new ProcessStartInfo( "mono", "\"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, exe ) + "\" " + arguments ) {
+				UseShellExecute = false, RedirectStandardOutput = true } );
+			process.StandardOutput.ReadLine();
+			return process;
+		}
+
+		public GatewayFixture() {
+			Directory.CreateDirectory( Extensions );
+			_port = FreePort();
 			Start();
+			int publisherPort = FreePort();
+			_publisher = StartStandIn( "PublisherService.exe", publisherPort.ToString() );
 
 			// Mono reads a domain's settings once, at their first use: the gateway's callers run in
 			// a domain of their own, whose settings point at the stand-in.
 			string config = Path.Combine( Extensions, "Tests.config" );
-			new XDocument( new XElement( "configuration", new XElement( "appSettings", new XElement( "add",
-				new XAttribute( "key", "VanUrl" ), new XAttribute( "value", "http://127.0.0.1:" + _port + "/" ) ) ) ) ).Save( config );
+			new XDocument( new XElement( "configuration",
+				new XElement( "appSettings", new XElement( "add", new XAttribute( "key", "VanUrl" ), new XAttribute( "value", "http://127.0.0.1:" + _port + "/" ) ) ),
+				new XElement( "system.serviceModel", new XElement( "client", new XElement( "endpoint",
+					new XAttribute( "address", "http://127.0.0.1:" + publisherPort + "/PublisherService" ), new XAttribute( "binding", "basicHttpBinding" ),
+					new XAttribute( "contract", "PublisherService.IPublisherService" ) ) ) ) ) ).Save( config );
 			_domain = AppDomain.CreateDomain( "Gateway", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config } );
 			_domain.SetData( "Extensions", Extensions );
 			_runner = (Runner)_domain.CreateInstanceAndUnwrap( typeof( Runner ).Assembly.FullName, typeof( Runner ).FullName );
@@ -52,7 +71,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs a static test body where the VanUrl setting points at the stand-in.
+		/// Runs a static test body where the settings point at the stand-ins.
 		/// </summary>
 		public void Run( CrossAppDomainDelegate body ) {
 			string failure = _runner.Run( body );
@@ -61,10 +80,7 @@ namespace Tests
 		}
 
 		public void Start() {
-			string exe = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "VanServer.exe" );
-			_server = Process.Start( new ProcessStartInfo( "mono", "\"" + exe + "\" " + _port + " \"" + Extensions + "\"" ) {
-				UseShellExecute = false, RedirectStandardOutput = true } );
-			_server.StandardOutput.ReadLine();
+			_server = StartStandIn( "VanServer.exe", _port + " \"" + Extensions + "\"" );
 		}
 
 		public void Stop() {
@@ -75,6 +91,7 @@ namespace Tests
 		// The gateway's domain goes with the process: unloading it under Mono can stall the exit.
 		public void Dispose() {
 			Stop();
+			_publisher.Kill();
 		}
 	}
 
