@@ -17,10 +17,11 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The windows of every part share one display: their tests run one at a time.
+	/// The windows of every part share one display, and the stand-in servers one set of settings:
+	/// these tests run one at a time.
 	/// </summary>
 	[CollectionDefinition( "UI" )]
-	public class UICollection
+	public class UICollection : ICollectionFixture<GatewayFixture>
 	{
 	}
 

@@ -34,6 +34,8 @@ namespace Tests
 			var process = Process.Start( new ProcessStartInfo( "mono", "\"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, exe ) + "\" " + arguments ) {
 				UseShellExecute = false, RedirectStandardOutput = true } );
 			process.StandardOutput.ReadLine();
+			// Whatever else it prints is drained, so that it never waits on a full pipe.
+			System.Threading.Tasks.Task.Run( () => process.StandardOutput.ReadToEnd() );
 			return process;
 		}
 
@@ -59,7 +61,9 @@ namespace Tests
 
 		class Runner : MarshalByRefObject
 		{
+			// A body starts without the thread's UI context, as the programs' worker threads do.
 			public string Run( CrossAppDomainDelegate body ) {
+				System.Threading.SynchronizationContext.SetSynchronizationContext( null );
 				try {
 					body();
 					return null;
@@ -93,10 +97,5 @@ namespace Tests
 			Stop();
 			_publisher.Kill();
 		}
-	}
-
-	[CollectionDefinition( "Gateway" )]
-	public class GatewayCollection : ICollectionFixture<GatewayFixture>
-	{
 	}
 }

@@ -86,7 +86,7 @@ namespace Tests
 		public void WriteEntry( string message ) { Text += message + "\n"; }
 	}
 
-	[Collection( "Gateway" )]
+	[Collection( "UI" )]
 	public class PublisherTests
 	{
 		readonly GatewayFixture _services;

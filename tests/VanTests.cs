@@ -13,7 +13,7 @@ namespace Tests
 	/// <summary>
 	/// Each call of CommonCL.Van, through its callers, against the gateway stand-in.
 	/// </summary>
-	[Collection( "Gateway" )]
+	[Collection( "UI" )]
 	public class VanTests
 	{
 		readonly GatewayFixture _gateway;

@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using System.Threading;
 
 namespace PublisherCL.PublisherService
 {
@@ -22,11 +23,27 @@ namespace PublisherCL.PublisherService
         public const string AUTHENTICATION_KEY = "PUBLISHER_AUTHENTICATION_KEY";
 
         /// <summary>
-        /// Makes one call and throws when the service answers with a status other than 200.
+        /// Makes one call and throws when the service answers with a status other than 200. The
+        /// call waits for its answer on this thread, so it must not hand the answer to the UI
+        /// thread's context, which the wait blocks: Mono's channels would.
         /// </summary>
         public static T Call<T>(Func<IPublisherContent, T> call) where T : PublisherResponseModel
         {
-            using (var factory = new ChannelFactory<IPublisherContent>("*"))
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                return Call(call, new ChannelFactory<IPublisherContent>("*"));
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        static T Call<T>(Func<IPublisherContent, T> call, ChannelFactory<IPublisherContent> factory) where T : PublisherResponseModel
+        {
+            using (factory)
             {
                 T response = call(factory.CreateChannel());
                 if (response.Response.StatusCode != 200)
