@@ -1,3 +1,14 @@
 #!/usr/bin/env bash
 # Builds the solution and runs the tests under Mono, with a virtual X display for the windows.
-cd "$(dirname "$0")" && exec xvfb-run -a env MONO_IOMAP=all dotnet test "$@"
+# Mono's test host now and then crashes while it exits, after every test has reported ("Test Run
+# Aborted"); such a run is repeated once.
+cd "$(dirname "$0")" || exit 1
+log=$(mktemp)
+for try in 1 2; do
+  xvfb-run -a env MONO_IOMAP=all dotnet test "$@" 2>&1 | tee "$log"
+  status=${PIPESTATUS[0]}
+  [ "$status" -ne 0 ] && grep -q "^Test Run Aborted" "$log" && [ "$try" -eq 1 ] && continue
+  break
+done
+rm -f "$log" tests/mono_crash.*.json
+exit "$status"

@@ -44,10 +44,27 @@ namespace Tests
 
 		/// <summary>
 		/// Once a form of type T opens (a modal dialog too), acts on it from the dialog's own loop.
-		/// A driver loaded from its own file has types of its own: they are matched by name. A
-		/// dialog still open 15 s later is closed, so that the test fails instead of hanging.
+		/// A driver loaded from its own file has types of its own: they are matched by name.
 		/// </summary>
 		internal static void WhenShown<T>( Action<Form> act ) where T : Form {
+			WhenShown( f => f.GetType().FullName == typeof( T ).FullName, act );
+		}
+
+		/// <summary>
+		/// Once a message box opens, closes it and hands on its text.
+		/// </summary>
+		internal static void WhenMessageBox( Action<string> read ) {
+			WhenShown( f => f.GetType().Name == "MessageBoxForm", f => {
+				read( (string)f.GetType().GetField( "msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( f ) );
+				f.Close();
+			} );
+		}
+
+		/// <summary>
+		/// A dialog still open 15 s after it was looked for is closed, so that the test fails
+		/// instead of hanging.
+		/// </summary>
+		static void WhenShown( Func<Form, bool> match, Action<Form> act ) {
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			int ticks = 0;
 			bool acted = false;
@@ -59,7 +76,7 @@ namespace Tests
 						dialog.Close();
 					return;
 				}
-				Form form = dialogs.FirstOrDefault( f => f is T || f.GetType().FullName == typeof( T ).FullName );
+				Form form = dialogs.FirstOrDefault( match );
 				if ( form != null && !acted ) {
 					acted = true;
 					act( form );
@@ -69,6 +86,17 @@ namespace Tests
 				}
 			};
 			timer.Start();
+		}
+
+		/// <summary>
+		/// Runs the UI until the condition holds, 20 s at the most.
+		/// </summary>
+		internal static bool Until( Func<bool> condition ) {
+			for ( int i = 0; i < 400 && !condition(); i++ ) {
+				Application.DoEvents();
+				Thread.Sleep( 50 );
+			}
+			return condition();
 		}
 
 		static void Run( string arguments ) {

@@ -9,16 +9,21 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Starts the stand-ins of the payment gateway (stubs/VanServer) and of the publisher service
-	/// (stubs/PublisherService) on free loopback ports, and points the VanUrl setting and the
-	/// publisher client endpoint at them.
+	/// Starts the stand-ins of the payment gateway (stubs/VanServer), the publisher service
+	/// (stubs/PublisherService) and the plug-in server (stubs/PluginServer) on free loopback ports,
+	/// and points the settings VanUrl and PluginServerUrl and the publisher client endpoint at them.
 	/// </summary>
 	public class GatewayFixture : IDisposable
 	{
 		public readonly string Extensions = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString() );
+		/// <summary>
+		/// What the plug-in server offers: the sample data extension.
+		/// </summary>
+		public readonly string Library = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString() );
 		Process _server;
 		int _port;
 		Process _publisher;
+		Process _plugins;
 		AppDomain _domain;
 		Runner _runner;
 
@@ -45,17 +50,24 @@ namespace Tests
 			Start();
 			int publisherPort = FreePort();
 			_publisher = StartStandIn( "PublisherService.exe", publisherPort.ToString() );
+			Directory.CreateDirectory( Path.Combine( Library, "sample" ) );
+			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "DataExtension.dll" ), Path.Combine( Library, "sample", "DataExtension.dll" ) );
+			int pluginPort = FreePort();
+			_plugins = StartStandIn( "PluginServer.exe", pluginPort + " \"" + Library + "\"" );
 
 			// Mono reads a domain's settings once, at their first use: the gateway's callers run in
 			// a domain of their own, whose settings point at the stand-in.
 			string config = Path.Combine( Extensions, "Tests.config" );
 			new XDocument( new XElement( "configuration",
-				new XElement( "appSettings", new XElement( "add", new XAttribute( "key", "VanUrl" ), new XAttribute( "value", "http://127.0.0.1:" + _port + "/" ) ) ),
+				new XElement( "appSettings",
+					new XElement( "add", new XAttribute( "key", "VanUrl" ), new XAttribute( "value", "http://127.0.0.1:" + _port + "/" ) ),
+					new XElement( "add", new XAttribute( "key", "PluginServerUrl" ), new XAttribute( "value", "http://127.0.0.1:" + pluginPort ) ) ),
 				new XElement( "system.serviceModel", new XElement( "client", new XElement( "endpoint",
 					new XAttribute( "address", "http://127.0.0.1:" + publisherPort + "/PublisherService" ), new XAttribute( "binding", "basicHttpBinding" ),
 					new XAttribute( "contract", "PublisherService.IPublisherService" ) ) ) ) ) ).Save( config );
 			_domain = AppDomain.CreateDomain( "Gateway", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config } );
 			_domain.SetData( "Extensions", Extensions );
+			_domain.SetData( "Library", Library );
 			_runner = (Runner)_domain.CreateInstanceAndUnwrap( typeof( Runner ).Assembly.FullName, typeof( Runner ).FullName );
 		}
 
@@ -96,6 +108,7 @@ namespace Tests
 		public void Dispose() {
 			Stop();
 			_publisher.Kill();
+			_plugins.Kill();
 		}
 	}
 }

@@ -64,10 +64,11 @@ namespace Tests
 				Assert.Equal( new[] { "CS", "T011000015T 12345-6789U 1001" }, new[] { payment.ExternalDevice.DeviceID, payment.ExternalDevice.Data } );
 
 				Feed( null );
-				UI.WhenShown<Form>( f => f.Close() );
+				string shown = null;
+				UI.WhenMessageBox( text => shown = text );
 				UI.Find<Button>( check, "btnScan" ).PerformClick();
 				Assert.Null( check.VirtualCheckPayment.ExternalDevice );
-				Assert.Equal( "There is no check in the scanner.", scanner.Message );
+				Assert.Equal( "There is no check in the scanner.", shown );
 			}
 		}
 

@@ -21,7 +21,7 @@ namespace CommonCL
         public static CytaNixModuleType _module;
         public static CardPresentService cardPresentEMVService;
         public static Settings _settings;
-        public static ManualResetEvent _evtRegistered;
+        public static ManualResetEvent _evtRegistered = new ManualResetEvent(false);
         public static string ClientID;
         public static string ClientKey;
         public static string MerchantID;

@@ -293,7 +293,7 @@ namespace SettingsCtrlCL
                 m_frmProgress = new frmProgress();                
 
                 m_installer = new PluginInstaller();
-                m_installer.DownloadURL = string.Format("https://www.plugins.example/install/data extensions/{0}/{0}.xml.gz", DataExtensionInformation.Id);
+                m_installer.DownloadURL = string.Format("{1}/install/data extensions/{0}/{0}.xml.gz", DataExtensionInformation.Id, PluginLibraryCtrl.PluginServerUrl);
                 m_installer.InstallPath = ExtensionPath;
                 m_installer.Id = DataExtensionInformation.Id;              
                 m_installer.InstallProgressChanged += new PluginInstaller.InstallProgressChangedHandler(m_installer_InstallProgressChanged);

@@ -21,8 +21,10 @@ namespace Example
 					return CardVerb( args );
 				case "check":
 					return CheckVerb( args );
+				case "settings":
+					return SettingsVerb( args );
 				default:
-					Console.WriteLine( "usage: Example wcfhost | common | billing | card | check" );
+					Console.WriteLine( "usage: Example wcfhost | common | billing | card | check | settings" );
 					return 2;
 			}
 		}
