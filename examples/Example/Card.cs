@@ -28,7 +28,7 @@ namespace Example
 				request.CardExpirationDate = args[10];
 			}
 			var card = new CreditCardCtrl {
-				CreditCardDevice = new DeviceLoader().CreateObject( System.IO.Path.GetFullPath( args[1] ) ),
+				CreditCardDevice = new DeviceLoader().CreateObject( System.IO.Path.GetFullPath( args[1] ) ), AutoStartSwipe = true,
 				EventLog = new CommonCL.EventLog( AppDomain.CurrentDomain.BaseDirectory, false ),
 				TotalAmountControl = payment, BillingInformation = billing, CreditCardPayment = request,
 				UI = new SinglePaymentUIType { TransactionBase = new UITransactionBaseType { CustomerNumber = Shown() }, CanEditAccount = true } };
