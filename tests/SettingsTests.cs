@@ -144,6 +144,9 @@ namespace Tests
 				Assert.Equal( "sample", installed );
 				Assert.True( File.Exists( Path.Combine( extensions, "sample", "DataExtension.dll" ) ) );
 
+				// The test's own calls to the publisher service wait outside the UI context that the
+				// pages left on this thread, as the programs' calls do.
+				System.Threading.SynchronizationContext.SetSynchronizationContext( null );
 				var client = new PublisherServiceClient();
 				client.Register( new PublisherRegisterRequestModel { Authentication = new PublisherAuthenticationModel { Token = "T9" }, DataProvider = new DataProviderModel { Identifier = "sample" } } );
 				string events = "";
@@ -155,6 +158,7 @@ namespace Tests
 					UI.Find<Button>( Tile( plugins, "sample" ), "btnInstall" ).PerformClick();
 				}
 				Assert.Equal( "removing removed", events );
+				System.Threading.SynchronizationContext.SetSynchronizationContext( null );
 				Assert.False( Directory.Exists( Path.Combine( extensions, "sample" ) ) );
 				Assert.Equal( 404, client.GetSubscriptions( new PublisherGetSubscriptionsRequestModel { Authentication = new PublisherAuthenticationModel { Token = "T9" },
 					DataProvider = new DataProviderModel { Identifier = "sample" } } ).Response.StatusCode );

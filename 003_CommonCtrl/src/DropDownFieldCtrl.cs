@@ -58,7 +58,7 @@ namespace CommonCtrl
             set
             {
                 tableLayoutPanel1.ColumnStyles[0].Width = value;
-                FillValueColumn();
+                FormFieldCtrl.FillValueColumn(tableLayoutPanel1);
             }
         }
 
@@ -68,14 +68,8 @@ namespace CommonCtrl
             set
             {
                 tableLayoutPanel1.ColumnStyles[0].SizeType = value;
-                FillValueColumn();
+                FormFieldCtrl.FillValueColumn(tableLayoutPanel1);
             }
-        }
-
-        // The list column takes whatever the label column leaves.
-        void FillValueColumn()
-        {
-            tableLayoutPanel1.ColumnStyles[1].Width = SplitSizeType == SizeType.Percent && SplitDistance < 100F ? 100F - SplitDistance : 100F;
         }
 
         public bool IsValid()

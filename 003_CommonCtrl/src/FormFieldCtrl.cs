@@ -48,7 +48,7 @@ namespace CommonCtrl
             set
             {
                 tableLayoutPanel1.ColumnStyles[0].Width = value;
-                FillValueColumn();
+                FillValueColumn(tableLayoutPanel1);
             }
         }
 
@@ -58,14 +58,17 @@ namespace CommonCtrl
             set
             {
                 tableLayoutPanel1.ColumnStyles[0].SizeType = value;
-                FillValueColumn();
+                FillValueColumn(tableLayoutPanel1);
             }
         }
 
-        // The value column takes whatever the label column leaves.
-        void FillValueColumn()
+        /// <summary>
+        /// The value column takes whatever the label column leaves.
+        /// </summary>
+        internal static void FillValueColumn(TableLayoutPanel panel)
         {
-            tableLayoutPanel1.ColumnStyles[1].Width = SplitSizeType == SizeType.Percent && SplitDistance < 100F ? 100F - SplitDistance : 100F;
+            ColumnStyle label = panel.ColumnStyles[0];
+            panel.ColumnStyles[1].Width = label.SizeType == SizeType.Percent && label.Width < 100F ? 100F - label.Width : 100F;
         }
 
         /// <summary>
