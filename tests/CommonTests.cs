@@ -31,6 +31,8 @@ namespace Tests
 		}
 	}
 
+	// Settings.Save writes the user settings file that the settings dialog tests read back.
+	[Collection( "UI" )]
 	public class CommonTests
 	{
 		static string TempFolder() {
