@@ -33,24 +33,19 @@ namespace PublisherCL.PublisherService
             SynchronizationContext.SetSynchronizationContext(null);
             try
             {
-                return Call(call, new ChannelFactory<IPublisherContent>("*"));
+                using (var factory = new ChannelFactory<IPublisherContent>("*"))
+                {
+                    T response = call(factory.CreateChannel());
+                    if (response.Response.StatusCode != 200)
+                    {
+                        throw new Exception(response.Response.Message);
+                    }
+                    return response;
+                }
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(context);
-            }
-        }
-
-        static T Call<T>(Func<IPublisherContent, T> call, ChannelFactory<IPublisherContent> factory) where T : PublisherResponseModel
-        {
-            using (factory)
-            {
-                T response = call(factory.CreateChannel());
-                if (response.Response.StatusCode != 200)
-                {
-                    throw new Exception(response.Response.Message);
-                }
-                return response;
             }
         }
 
