@@ -53,24 +53,24 @@ namespace Tests
 		/// <summary>
 		/// Once a message box opens, closes it and hands on its text.
 		/// </summary>
-		internal static void WhenMessageBox( Action<string> read ) {
+		internal static void WhenMessageBox( Action<string> read, int seconds = 15 ) {
 			WhenShown( f => f.GetType().Name == "MessageBoxForm", f => {
 				read( (string)f.GetType().GetField( "msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( f ) );
 				f.Close();
-			} );
+			}, seconds );
 		}
 
 		/// <summary>
-		/// A dialog still open 15 s after it was looked for is closed, so that the test fails
-		/// instead of hanging.
+		/// A dialog still open the given seconds after it was looked for is closed, so that the
+		/// test fails instead of hanging.
 		/// </summary>
-		static void WhenShown( Func<Form, bool> match, Action<Form> act ) {
+		static void WhenShown( Func<Form, bool> match, Action<Form> act, int seconds = 15 ) {
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			int ticks = 0;
 			bool acted = false;
 			timer.Tick += ( s, e ) => {
 				Form[] dialogs = Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.Modal ).ToArray();
-				if ( ++ticks > 150 ) {
+				if ( ++ticks > seconds * 10 ) {
 					timer.Stop();
 					foreach ( Form dialog in dialogs )
 						dialog.Close();
@@ -144,7 +144,6 @@ namespace Tests
 
 		[Fact]
 		public void BillingStepFillsTheCustomerAndRejectsAMissingRequiredField() {
-			var form = new Form();
 			var customer = new PersonType { Name = new NameType { FirstName = "Ann", LastName = "Lee" },
 				Address = new AddressType { AddressLine1 = "1 Main St", City = "Albany", State = "NY", Country = "US" } };
 			var billing = BillingStep( customer );
@@ -162,7 +161,6 @@ namespace Tests
 				UI.Find<FormFieldCtrl>( billing, "ffLastName" ).Value = "";
 				Assert.False( billing.IsValid() );
 			}
-			form.Dispose();
 		}
 
 		static SinglePaymentCtrl PaymentStep( string total, string tax ) {

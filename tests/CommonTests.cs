@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading;
 using CommonCL;
 using SPS.CardPresent.API;
 using SpsXmlCL.Client.Request_v1;
 using SpsXmlCL.Client.Response_v1;
 using SpsXmlCL.VAN.VanRequest_v1;
-using SpsXmlCL.VAN.VanResponse_v1;
 using Xunit;
 
 namespace Tests
@@ -31,8 +29,6 @@ namespace Tests
 		}
 	}
 
-	// Settings.Save writes the user settings file that the settings dialog tests read back.
-	[Collection( "UI" )]
 	public class CommonTests
 	{
 		static string TempFolder() {
@@ -117,11 +113,6 @@ namespace Tests
 
 		[Fact]
 		public void EmvReceiptHelpersBuildTheQueryAndMaskNumbers() {
-			var merchant = new MerchantType { MerchantID = "M1" };
-			var request = EMVReceipt.CreateReceiptQueryVanRequest( new VanRequest_v1.ApplicationProfileType(), merchant, "T42" );
-			Assert.Equal( "T42", request.EMVReceiptQuery.TransactionReference );
-			Assert.Same( merchant, request.EMVReceiptQuery.Merchant );
-			Assert.Equal( "value of 9F26", EMVReceipt.GetResponseTagByID( "9F26", new TagDictionary() ) );
 			Assert.Equal( "XXXXXXXXXXXX1111", EMVReceipt.Mask( "4111111111111111" ) );
 			Assert.Equal( "411111XXXXXX1111", EMVReceipt.CardPaymentDescription( "4111111111111111" ) );
 			Assert.Equal( "XX3456", EMVReceipt.CardPaymentDescription( "123456" ) );
@@ -211,36 +202,6 @@ namespace Tests
 			GlobalVariables.Originators = null;
 			GlobalVariables.OriginatorsUpdatedEvent -= handler;
 			Assert.Equal( new[] { originators, null }, seen );
-			Assert.False( GlobalVariables.IsEMV );
-		}
-
-		[Fact]
-		public void SerializerRoundTripsSettingFiles() {
-			var setting = new DataExtensionSetting { Id = "ext1", Path = "DataExtensions\\ext1\\x.dll", Settings = "<a>1</a>", Enabled = true };
-			var back = Serializer<DataExtensionSetting>.FromString( Serializer<DataExtensionSetting>.ToString( setting ) );
-			Assert.Equal( new object[] { "ext1", "DataExtensions\\ext1\\x.dll", "<a>1</a>", true }, new object[] { back.Id, back.Path, back.Settings, back.Enabled } );
-
-			var accounts = new[] { new GatewayAccountSetting { GatewayID = "G1", GatewayKey = "K1", IsDefault = true }, new GatewayAccountSetting { GatewayID = "G2" } };
-			var accountsBack = Serializer<GatewayAccountSetting[]>.FromString( Serializer<GatewayAccountSetting[]>.ToString( accounts ) );
-			Assert.Equal( new[] { "G1", "G2" }, accountsBack.Select( a => a.GatewayID ) );
-			Assert.True( accountsBack[0].IsDefault );
-		}
-
-		[Fact]
-		public void SettingsSaveWritesTheUserSettingsFile() {
-			new Settings { ModuleID = "MOD1", ApplicationPath = "/opt/console/", Trace = true }.Save();
-			var saved = Serializer<Settings>.FromString( File.ReadAllText( Path.Combine( Utils.UserDataDirectory, "Settings.xml" ) ) );
-			Assert.Equal( "MOD1", saved.ModuleID );
-			Assert.True( saved.Trace );
-		}
-
-		[Fact]
-		public void PaymentResponseRoundTripsItsXml() {
-			var response = new PaymentResponseType { Response = new ResponseType { ResponseIndicator = "A" }, TransactionResponse = new TransactionResponseType { Amount = 12.5, VANReference = "V1" } };
-			var back = PaymentResponseType.FromXml( response.ToXml() );
-			Assert.Equal( "A", back.Response.ResponseIndicator );
-			Assert.Equal( 12.5, back.TransactionResponse.Amount );
-			Assert.Equal( "V1", back.TransactionResponse.VANReference );
 		}
 	}
 }

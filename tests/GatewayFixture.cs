@@ -17,7 +17,8 @@ namespace Tests
 	{
 		public readonly string Extensions = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString() );
 		/// <summary>
-		/// What the plug-in server offers: the sample data extension.
+		/// What the plug-in server offers: the sample data extension, id "messages", listed by a name
+		/// of its own.
 		/// </summary>
 		public readonly string Library = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString() );
 		Process _server;
@@ -50,8 +51,9 @@ namespace Tests
 			Start();
 			int publisherPort = FreePort();
 			_publisher = StartStandIn( "PublisherService.exe", publisherPort.ToString() );
-			Directory.CreateDirectory( Path.Combine( Library, "sample" ) );
-			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "DataExtension.dll" ), Path.Combine( Library, "sample", "DataExtension.dll" ) );
+			Directory.CreateDirectory( Path.Combine( Library, "messages" ) );
+			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "DataExtension.dll" ), Path.Combine( Library, "messages", "DataExtension.dll" ) );
+			File.WriteAllText( Path.Combine( Library, "messages", "name.txt" ), "Message folder" );
 			int pluginPort = FreePort();
 			_plugins = StartStandIn( "PluginServer.exe", pluginPort + " \"" + Library + "\"" );
 
@@ -96,7 +98,7 @@ namespace Tests
 		}
 
 		public void Start() {
-			_server = StartStandIn( "VanServer.exe", _port + " \"" + Extensions + "\"" );
+			_server = StartStandIn( "VanServer.exe", _port + " \"" + Extensions + "\" 1 4 5" );
 		}
 
 		public void Stop() {

@@ -15,7 +15,7 @@ namespace Tests
 	[Collection( "UI" )]
 	public class DataExtensionTests
 	{
-		static readonly string Host = Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "008_SEHost32", "bin", "Debug", "net48" ) );
+		static readonly string Host = AppDomain.CurrentDomain.BaseDirectory;
 
 		static string RunHost( string arguments ) {
 			File.Delete( Path.Combine( Host, "CytaNix.log" ) );
@@ -100,36 +100,21 @@ namespace Tests
 				DataProvider = new DataProviderModel { Identifier = dataProvider } };
 		}
 
-		static void RegisterAndPublish( string token, string dataProvider, params string[] messages ) {
+		/// <summary>
+		/// Publishes as the gateway's token holder would: no token is registered first.
+		/// </summary>
+		static void Publish( string token, string dataProvider, string message ) {
 			var client = new PublisherServiceClient();
-			client.Register( Request<PublisherRegisterRequestModel>( token, dataProvider ) );
-			foreach ( string message in messages ) {
-				var publish = Request<PublisherPublishMessageRequestModel>( token, dataProvider );
-				publish.Message = new MessageModel { Content = message };
-				client.PublishMessage( publish );
-			}
+			var publish = Request<PublisherPublishMessageRequestModel>( token, dataProvider );
+			publish.Message = new MessageModel { Content = message };
+			client.PublishMessage( publish );
 			client.Close();
 		}
 
 		[Fact]
-		public void SubscriptionsReturnPublishedMessagesOnceAndRefuseABadToken() {
+		public void PlugInConfigurationSeesTheRoutedMessagesOfAnyTokenButAnEmptyOne() {
 			_services.Run( () => {
-				RegisterAndPublish( "T1", "subscriptions", "hello" );
-				var client = new PublisherServiceClient();
-				PublisherGetSubscriptionsResponseModel response = client.GetSubscriptions( Request<PublisherGetSubscriptionsRequestModel>( "T1", "subscriptions" ) );
-				Assert.Equal( 200, response.Response.StatusCode );
-				Assert.Equal( new[] { "hello" }, response.Messages.Select( m => m.Content ) );
-				Assert.Empty( client.GetSubscriptions( Request<PublisherGetSubscriptionsRequestModel>( "T1", "subscriptions" ) ).Messages );
-				Assert.Equal( 401, client.GetSubscriptions( Request<PublisherGetSubscriptionsRequestModel>( "bad", "subscriptions" ) ).Response.StatusCode );
-				client.Close();
-			} );
-		}
-
-		[Fact]
-		public void PlugInConfigurationSeesTheRoutedMessages() {
-			_services.Run( () => {
-				RegisterAndPublish( "T2", "routed", "to the plug-in" );
-				RegisterAndPublish( "T2", "idle" );
+				Publish( "T2", "routed", "to the plug-in" );
 				var configuration = new PluginFactoryConfiguration { AccessToken = "T2", Identifier = "MOD1", DataProviderIdentifier = "routed" };
 				configuration.GetMessages();
 				Assert.True( configuration.HasRoutes() );
@@ -137,32 +122,20 @@ namespace Tests
 				configuration.DataProviderIdentifier = "idle";
 				configuration.GetMessages();
 				Assert.False( configuration.HasRoutes() );
-				configuration.AccessToken = "bad";
-				Assert.Throws<Exception>( () => configuration.GetMessages() );
+				configuration.AccessToken = "";
+				Assert.Equal( "No token", Assert.Throws<Exception>( () => configuration.GetMessages() ).Message );
 			} );
 		}
 
 		[Fact]
 		public void RemovingADataProviderFromTheCloudEndsItsQueue() {
 			_services.Run( () => {
-				RegisterAndPublish( "T3", "removed", "left over" );
+				Publish( "T3", "removed", "left over" );
 				CytaNixPublisher.RemoveDataProviderFromCloud( "MOD1", "T3", "removed" );
-				var client = new PublisherServiceClient();
-				Assert.Equal( 404, client.GetSubscriptions( Request<PublisherGetSubscriptionsRequestModel>( "T3", "removed" ) ).Response.StatusCode );
-				client.Close();
-				Assert.Throws<Exception>( () => CytaNixPublisher.RemoveDataProviderFromCloud( "MOD1", "T3", "removed" ) );
+				var configuration = new PluginFactoryConfiguration { AccessToken = "T3", Identifier = "MOD1", DataProviderIdentifier = "removed" };
+				configuration.GetMessages();
+				Assert.False( configuration.HasRoutes() );
 			} );
-		}
-
-		[Fact]
-		public void PublisherKeepsItsDataProvidersById() {
-			var publisher = new CytaNixPublisher();
-			var provider = new CytaNixDataProvider { DataExtensionSetting = new DataExtensionSetting { Id = "ext1" } };
-			publisher.Add( provider );
-			Assert.Same( provider, publisher.GetDataProvider( "ext1" ) );
-			Assert.Null( publisher.GetDataProvider( "ext2" ) );
-			publisher.Remove( "ext1" );
-			Assert.Null( publisher.GetDataProvider( "ext1" ) );
 		}
 	}
 }

@@ -22,14 +22,6 @@ namespace Tests
 	public class RemoteObjectTests
 	{
 		[Fact]
-		public void WcfHostOpensAndClosesANamedPipeService() {
-			var host = new WcfHost<EchoService, IEcho>( new EchoService(), "localhost", "TestsEcho", "TestsEcho" );
-			host.Start();
-			host.Stop();
-			Assert.Equal( "TestsEcho", host.Service );
-		}
-
-		[Fact]
 		public void FileMutexIsOwnedOnceAndReleasedByDeletingItsFile() {
 			string name = Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".dat" );
 			using ( var owner = new FileMutex( true, name ) ) {

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using CommonCL;
 using GenericKeyboardSwipeReaderCL;
 using PublisherCL;
-using PublisherCL.PublisherService;
 using SettingsCtrlCL;
-using SEHost32.PublisherService;
 using SpsXmlCL.VAN.VanResponse_v1;
 using Xunit;
 
@@ -128,41 +126,82 @@ namespace Tests
 			return page.Controls.Find( "flowLayoutPanel1", true ).Single().Controls.OfType<ctrlPlugin>().Single( t => t.DataExtensionInformation.Name == name );
 		}
 
+		static string Text( Control tile, string button ) {
+			return UI.Find<Button>( tile, button ).Text;
+		}
+
 		[Fact]
-		public void PlugInInstalledFromTheServerShowsUnderMyPlugInsAndIsRemoved() {
+		public void GetPlugInsListsNothingForAnEmptyServerAndInstallsAndRemovesThere() {
 			_services.Run( () => {
 				string extensions = TempFolder() + "DataExtensions";
+				string offered = Path.Combine( (string)AppDomain.CurrentDomain.GetData( "Library" ), "messages" );
 				var settings = new Settings { AccessToken = "T9", ModuleID = "MOD9", AllowPublishing = true };
-				var publishing = new CytaNixPublisher();
-				var log = new CommonCL.EventLog( Path.GetTempPath(), false );
-				string installed = null;
-				var library = new PluginLibraryCtrl { ExtensionPath = extensions, Log = log, Settings = settings, Publishing = publishing };
-				library.PluginInstalled += ( s, e ) => installed = (string)s;
-				using ( UI.Show( library ) ) {
-					UI.Find<Button>( Tile( library, "sample" ), "btnInstall" ).PerformClick();
+				var log = new StringLog();
+				Func<PluginLibraryCtrl> library = () => new PluginLibraryCtrl { ExtensionPath = extensions, Log = log, Settings = settings, Publishing = new CytaNixPublisher() };
+				string away = Path.Combine( TempFolder(), "messages" );
+				Directory.Move( offered, away );
+				try {
+					PluginLibraryCtrl empty = library();
+					Exception error = null;
+					System.Threading.ThreadExceptionEventHandler failed = ( s, e ) => error = e.Exception;
+					Application.ThreadException += failed;
+					using ( UI.Show( empty ) ) {
+						Assert.Empty( UI.Find<FlowLayoutPanel>( empty, "flowLayoutPanel1" ).Controls );
+					}
+					Application.ThreadException -= failed;
+					Assert.Null( error );
 				}
-				Assert.Equal( "sample", installed );
-				Assert.True( File.Exists( Path.Combine( extensions, "sample", "DataExtension.dll" ) ) );
+				finally {
+					Directory.Move( away, offered );
+				}
 
-				// The test's own calls to the publisher service wait outside the UI context that the
-				// pages left on this thread, as the programs' calls do.
-				System.Threading.SynchronizationContext.SetSynchronizationContext( null );
-				var client = new PublisherServiceClient();
-				client.Register( new PublisherRegisterRequestModel { Authentication = new PublisherAuthenticationModel { Token = "T9" }, DataProvider = new DataProviderModel { Identifier = "sample" } } );
+				PluginLibraryCtrl page = library();
+				string installed = null;
+				page.PluginInstalled += ( s, e ) => installed = (string)s;
+				using ( UI.Show( page ) ) {
+					UI.Find<Button>( Tile( page, "Message folder" ), "btnInstall" ).PerformClick();
+				}
+				Assert.Equal( "messages", installed );
+				Assert.True( File.Exists( Path.Combine( extensions, "messages", "DataExtension.dll" ) ) );
+
+				page = library();
 				string events = "";
-				var plugins = new PluginsCtrl { ExtensionPath = extensions, Log = log, Settings = settings, Publishing = publishing };
-				plugins.OnRemovingPlugin += ( s, e ) => events += "removing ";
-				plugins.OnRemovingPluginComplete += ( s, e ) => events += "removed";
-				using ( UI.Show( plugins ) ) {
-					Assert.Equal( "sample", plugins.PluginManifest.Tables["DataExtension"].Rows.Cast<System.Data.DataRow>().Single()["Id"] );
-					UI.Find<Button>( Tile( plugins, "sample" ), "btnInstall" ).PerformClick();
+				page.OnRemovingPlugin += ( s, e ) => events += "removing ";
+				page.OnRemovingPluginComplete += ( s, e ) => events += "removed";
+				using ( UI.Show( page ) ) {
+					Assert.Equal( "Remove", Text( Tile( page, "Message folder" ), "btnInstall" ) );
+					UI.Find<Button>( Tile( page, "Message folder" ), "btnInstall" ).PerformClick();
+					Assert.Equal( "Install", Text( Tile( page, "Message folder" ), "btnInstall" ) );
 				}
 				Assert.Equal( "removing removed", events );
-				System.Threading.SynchronizationContext.SetSynchronizationContext( null );
-				Assert.False( Directory.Exists( Path.Combine( extensions, "sample" ) ) );
-				Assert.Equal( 404, client.GetSubscriptions( new PublisherGetSubscriptionsRequestModel { Authentication = new PublisherAuthenticationModel { Token = "T9" },
-					DataProvider = new DataProviderModel { Identifier = "sample" } } ).Response.StatusCode );
-				client.Close();
+				Assert.False( Directory.Exists( Path.Combine( extensions, "messages" ) ) );
+				// The publisher service took the gateway's token, and the plug-in had no content.
+				Assert.Contains( "Plugin connections: False", log.Text );
+			} );
+		}
+
+		[Fact]
+		public void PlugInInstalledFromGetPlugInsIsEnabledUnderMyPlugInsByIdAndRemovedThere() {
+			_services.Run( () => {
+				GlobalVariables._evtRegistered.Set();
+				var settings = new Settings { ApplicationPath = TempFolder(), AccessToken = "T9", ModuleID = "MOD9", AllowPublishing = true };
+				string message = null;
+				using ( frmSettings dialog = Dialog( settings ) ) {
+					Select( dialog, "Get Plug-ins" );
+					UI.WhenMessageBox( text => message = text, 60 );
+					UI.Find<Button>( Tile( dialog, "Message folder" ), "btnInstall" ).PerformClick();
+					// Enabling starts the plug-in's host, which Mono cannot reach (named pipes).
+					Assert.Equal( "Unable to start plugin.", message );
+					Assert.Equal( "My Plug-ins", Tree( dialog ).SelectedNode.Text );
+
+					string events = "";
+					dialog.OnRemovingPlugin += ( s, e ) => events += "removing ";
+					dialog.OnRemovingPluginComplete += ( s, e ) => events += "removed";
+					UI.Find<Button>( Tile( dialog, "messages" ), "btnInstall" ).PerformClick();
+					Assert.Equal( "removing removed", events );
+				}
+				Assert.False( Directory.Exists( settings.ApplicationPath + "DataExtensions" + Path.DirectorySeparatorChar + "messages" ) );
+				GlobalVariables._evtRegistered.Reset();
 			} );
 		}
 

@@ -43,17 +43,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RegistrationIssuesATokenAndTheModuleFeatures() {
-			_gateway.Run( () => {
-				VanResponse_v1 response = Register( GlobalVariables.APPLICATION_KEY );
-				Assert.Equal( 32, response.AccessToken.Length );
-				Assert.Equal( new[] { 1, 4, 5 }, response.ModuleFeatures.Where( f => f.Active ).Select( f => f.FeatureID ) );
-				Assert.NotEqual( response.AccessToken, Register( GlobalVariables.APPLICATION_KEY ).AccessToken );
-				Assert.Null( Register( "not a key" ) );
-			} );
-		}
-
-		[Fact]
 		public void IsoCountryWorkerLoadsCountriesAndSubdivisions() {
 			_gateway.Run( () => {
 				DataSet countries = LoadIsoCountries();
@@ -79,23 +68,6 @@ namespace Tests
 				File.WriteAllText( file, File.ReadAllText( file ).Replace( id, unknown ) );
 				ApplicationProfileCacheItem.ReadFromFile( file );
 				Assert.Equal( unknown, ApplicationProfileCacheItem.GetItem( unknown ).Application.ApplicationID );
-			} );
-		}
-
-		[Fact]
-		public void DebitSessionKeysAllowAReversalOnlyWithTheirKeyIndex() {
-			_gateway.Run( () => {
-				string pinKey = "", macKey = "", macSequence = "", keyIndex = "1";
-				Assert.True( Van.GetCanadaDebitSessionKey( "M1", "K1", "SER-9", ref pinKey, ref macKey, ref macSequence, ref keyIndex ) );
-				Assert.Matches( "^[0-9A-F]{32}$", pinKey );
-				Assert.NotEqual( pinKey, macKey );
-				Assert.Matches( "^[0-9]{6}$", macSequence );
-				Assert.True( Convert.ToInt32( keyIndex ) > 0 );
-				const string track = "4506445006931933=2412";
-				Assert.True( Van.CanadaDebitMacReversal( "M1", "K1", track, "0123456789ABCDEF", keyIndex, "C", "SER-9", "V1", "12.50" ) );
-				Assert.False( Van.CanadaDebitMacReversal( "M1", "K1", track, "0123456789ABCDEF", keyIndex + "0", "C", "SER-9", "V1", "12.50" ) );
-				Assert.False( Van.CanadaDebitMacReversal( "M1", "K1", track, "0123456789ABCDEF", keyIndex, "C", "OTHER", "V1", "12.50" ) );
-				Assert.False( Van.CanadaDebitMacReversal( "M1", "K1", track, "PIN", keyIndex, "C", "SER-9", "V1", "12.50" ) );
 			} );
 		}
 

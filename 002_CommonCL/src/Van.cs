@@ -11,7 +11,8 @@ namespace CommonCL
     /// <summary>
     /// Client of the payment gateway ("VAN"). Each call posts XML to {VanUrl}/{operation}, where
     /// VanUrl comes from the application settings, and reads the XML answer. A call with no
-    /// message class of its own sends its arguments, and gets its results, as NameValue[].
+    /// message class of its own sends its arguments as NameValue[] and gets its results as
+    /// NameValue[], or as DataSet XML for the country list and the data-extension manifest.
     /// </summary>
     public static class Van
     {
@@ -20,10 +21,6 @@ namespace CommonCL
         static string Post(string operation, string xml)
         {
             string url = ConfigurationManager.AppSettings["VanUrl"];
-            if (string.IsNullOrEmpty(url))
-            {
-                throw new ConfigurationErrorsException("The application setting VanUrl is missing.");
-            }
             return Http.Post(url.TrimEnd('/') + "/" + operation, xml, "text/xml", TIMEOUT);
         }
 

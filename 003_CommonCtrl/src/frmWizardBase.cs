@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace CommonCtrl
 {
     /// <summary>
-    /// Base form of the payment wizard. Payment screens must time out: when the inactivity timer
-    /// runs out, PaDssTimeout is raised so that every dialog of the wizard closes.
+    /// Base form of the payment wizard. Payment screens must time out: timerPaDss runs a fixed
+    /// time from load, nothing restarts it, and when it runs out PaDssTimeout is raised so that
+    /// every dialog of the wizard closes.
     /// </summary>
     public partial class frmWizardBase : Form
     {

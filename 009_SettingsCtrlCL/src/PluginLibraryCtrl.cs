@@ -44,9 +44,11 @@ namespace SettingsCtrlCL
         public CytaNixPublisher Publishing { get; set; }
 
         /// <summary>
-        /// Raised with the installed plug-in's name as sender.
+        /// Raised with the installed plug-in's id as sender: My plug-ins names its tiles by id.
         /// </summary>
         public event EventHandler PluginInstalled;
+        public event EventHandler OnRemovingPlugin;
+        public event EventHandler OnRemovingPluginComplete;
 
         /// <summary>
         /// The server lists its plug-ins at {PluginServerUrl}/install/data extensions/list.xml, a
@@ -66,26 +68,62 @@ namespace SettingsCtrlCL
                 return;
             }
 
+            // An empty list reads back with no DataExtension table.
+            if (!list.Tables.Contains("DataExtension"))
+            {
+                return;
+            }
+
             foreach (DataRow row in list.Tables["DataExtension"].Rows)
             {
-                ctrlPlugin tile = new ctrlPlugin();
-                tile.DataExtensionInformation = new DataExtensionInformation { Id = (string)row["Id"], Name = (string)row["Name"] };
-                tile.DataExtensionSetting = PluginsCtrl.InstalledSetting(ExtensionPath, tile.DataExtensionInformation.Id);
-                tile.Enabled = tile.DataExtensionSetting != null && tile.DataExtensionSetting.Enabled;
-                tile.Publishing = Publishing;
-                tile.ExtensionPath = ExtensionPath;
-                tile.CytaNixSettings = Settings;
-                tile.Log = Log;
-                tile.Installed += new EventHandler(tile_Installed);
-                flowLayoutPanel1.Controls.Add(tile);
+                flowLayoutPanel1.Controls.Add(Tile(new DataExtensionInformation { Id = (string)row["Id"], Name = (string)row["Name"] }));
             }
+        }
+
+        ctrlPlugin Tile(DataExtensionInformation information)
+        {
+            ctrlPlugin tile = new ctrlPlugin();
+            tile.DataExtensionInformation = information;
+            tile.DataExtensionSetting = PluginsCtrl.InstalledSetting(ExtensionPath, tile.DataExtensionInformation.Id);
+            tile.Enabled = tile.DataExtensionSetting != null && tile.DataExtensionSetting.Enabled;
+            tile.Publishing = Publishing;
+            tile.ExtensionPath = ExtensionPath;
+            tile.CytaNixSettings = Settings;
+            tile.Log = Log;
+            tile.Installed += new EventHandler(tile_Installed);
+            tile.OnRemovingPlugin += new ctrlPlugin.RemovingPluginHandler(tile_OnRemovingPlugin);
+            return tile;
         }
 
         void tile_Installed(object sender, EventArgs e)
         {
             if (PluginInstalled != null)
             {
-                PluginInstalled(((ctrlPlugin)sender).DataExtensionInformation.Name, e);
+                PluginInstalled(((ctrlPlugin)sender).DataExtensionInformation.Id, e);
+            }
+        }
+
+        /// <summary>
+        /// The tile has left publishing; its folder and settings file go with it, as on My
+        /// plug-ins, and a new tile offers the install again.
+        /// </summary>
+        void tile_OnRemovingPlugin(object sender, ctrlPlugin.RemovingPluginEventArgs a)
+        {
+            if (OnRemovingPlugin != null)
+            {
+                OnRemovingPlugin(this, EventArgs.Empty);
+            }
+
+            ctrlPlugin tile = (ctrlPlugin)sender;
+            PluginsCtrl.Uninstall(ExtensionPath, a.Id);
+            ctrlPlugin fresh = Tile(tile.DataExtensionInformation);
+            flowLayoutPanel1.Controls.Add(fresh);
+            flowLayoutPanel1.Controls.SetChildIndex(fresh, flowLayoutPanel1.Controls.GetChildIndex(tile));
+            flowLayoutPanel1.Controls.Remove(tile);
+
+            if (OnRemovingPluginComplete != null)
+            {
+                OnRemovingPluginComplete(this, EventArgs.Empty);
             }
         }
     }

@@ -108,13 +108,21 @@ namespace SettingsCtrlCL
             }
 
             flowLayoutPanel1.Controls.Remove((ctrlPlugin)sender);
-            Directory.Delete(string.Format("{0}\\{1}", ExtensionPath, a.Id), true);
-            File.Delete(AppDomain.CurrentDomain.BaseDirectory + a.Id + ".SETTINGS");
+            Uninstall(ExtensionPath, a.Id);
 
             if (OnRemovingPluginComplete != null)
             {
                 OnRemovingPluginComplete(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// Deletes the data extension's folder and its settings file.
+        /// </summary>
+        internal static void Uninstall(string extensionPath, string id)
+        {
+            Directory.Delete(string.Format("{0}\\{1}", extensionPath, id), true);
+            File.Delete(AppDomain.CurrentDomain.BaseDirectory + id + ".SETTINGS");
         }
 
         /// <summary>

@@ -32,14 +32,17 @@ namespace SettingsCtrlCL
             // 
             // txtModuleId
             // 
+            this.txtModuleId.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
             this.txtModuleId.Location = new System.Drawing.Point(90, 12);
             this.txtModuleId.Name = "txtModuleId";
-            this.txtModuleId.Size = new System.Drawing.Size(250, 20);
+            this.txtModuleId.Size = new System.Drawing.Size(393, 20);
             this.txtModuleId.TabIndex = 1;
             // 
             // btnRegister
             // 
-            this.btnRegister.Location = new System.Drawing.Point(346, 10);
+            this.btnRegister.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnRegister.Location = new System.Drawing.Point(489, 10);
             this.btnRegister.Name = "btnRegister";
             this.btnRegister.Size = new System.Drawing.Size(75, 23);
             this.btnRegister.TabIndex = 2;

@@ -36,7 +36,6 @@ namespace SettingsCtrlCL
             if (!string.IsNullOrEmpty(Settings.AccessToken))
             {
                 lblStatus.Text = "Registered.";
-                GlobalVariables._evtRegistered.Set();
             }
         }
 

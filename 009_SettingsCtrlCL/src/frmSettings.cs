@@ -278,6 +278,8 @@ namespace SettingsCtrlCL
                         _pluginLibrary.Settings = this.Settings;
                         _pluginLibrary.Publishing = this.Publishing;
                         _pluginLibrary.PluginInstalled += new EventHandler(_pluginLibrary_PluginInstalled);
+                        _pluginLibrary.OnRemovingPlugin += new EventHandler(_plugins_OnRemovingPlugin);
+                        _pluginLibrary.OnRemovingPluginComplete += new EventHandler(_plugins_OnRemovingPluginComplete);
                     }
 
                     this.pnlSettings.Controls.Add(_pluginLibrary);

@@ -55,6 +55,16 @@ namespace PublisherCL
             return _process.Object.Configure();
         }
 
+        public int Initialize()
+        {
+            return _process.Object.Initialize();
+        }
+
+        public int StartPublishing()
+        {
+            return _process.Object.StartPublishing();
+        }
+
         /// <summary>
         /// Shuts the plug-in down and ends its host, if it was started.
         /// </summary>

@@ -11,12 +11,17 @@ namespace PublisherCL
     {
         readonly Dictionary<string, CytaNixDataProvider> _dataProviders = new Dictionary<string, CytaNixDataProvider>();
 
+        /// <summary>
+        /// Keeps the data provider, then has its host initialize the plug-in and start publishing.
+        /// </summary>
         public void Add(CytaNixDataProvider dataProvider)
         {
             lock (_dataProviders)
             {
                 _dataProviders[dataProvider.DataExtensionSetting.Id] = dataProvider;
             }
+            dataProvider.Initialize();
+            dataProvider.StartPublishing();
         }
 
         /// <summary>

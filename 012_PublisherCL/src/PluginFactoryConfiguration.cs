@@ -45,6 +45,19 @@ namespace PublisherCL
             {
                 _log.WriteEntry(message);
             }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// A plug-in's Configure dialog may stay open for long: the lease never expires.
+        /// </summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
         }
 
         /// <summary>

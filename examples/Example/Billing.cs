@@ -26,16 +26,25 @@ namespace Example
 		static SinglePaymentCtrl PaymentStep( string total ) {
 			return new SinglePaymentCtrl {
 				TransactionBase = new TransactionBaseType { Amount = double.Parse( total, CultureInfo.InvariantCulture ), Reference1 = "Example", TransactionType = "1" },
-				UI = new UITransactionBaseType { Reference1 = Shown(), Amount = Shown(), TaxAmount = Shown(), ShippingAmount = Shown() },
-				Dock = DockStyle.Fill };
+				UI = new UITransactionBaseType { Reference1 = Shown(), Amount = Shown(), TaxAmount = Shown(), ShippingAmount = Shown() } };
 		}
 
 		/// <summary>
-		/// Shows the step in a form until OK finds it valid; with --ok the form presses its own OK
-		/// button a second after it is shown.
+		/// The steps side by side, each at its designed size.
+		/// </summary>
+		static Control Beside( params Control[] steps ) {
+			var panel = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
+			panel.Controls.AddRange( steps );
+			return panel;
+		}
+
+		/// <summary>
+		/// Shows the step in a form, which grows to fit it, until OK finds it valid; with --ok the
+		/// form presses its own OK button a second after it is shown.
 		/// </summary>
 		static bool ShowStep( Control step, Func<bool> isValid, string[] args ) {
 			var form = new Form { Text = step.Text, Width = 900, Height = 500 };
+			form.Width = Math.Max( form.Width, step.PreferredSize.Width + form.Width - form.ClientSize.Width );
 			var ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
 			ok.Click += ( s, e ) => {
 				if ( isValid() ) {
@@ -52,7 +61,7 @@ namespace Example
 			return form.ShowDialog() == DialogResult.OK;
 		}
 
-		// CommonCtrl: the payment information step holding the billing information step.
+		// CommonCtrl: the payment information step beside the billing information step.
 		static int BillingVerb( string[] args ) {
 			if ( args.Length < 8 ) {
 				Console.WriteLine( "usage: Example billing <first> <last> <address> <city> <state> <zip> <total> [--ok]" );
@@ -63,8 +72,7 @@ namespace Example
 				Address = new AddressType { AddressLine1 = args[3], City = args[4], State = args[5], ZipCode = args[6], Country = "US" } };
 			BillingInformationCtrl billing = BillingStep( customer );
 			SinglePaymentCtrl payment = PaymentStep( args[7] );
-			payment.AddPaymentControl( billing );
-			if ( !ShowStep( payment, payment.IsValid, args ) ) {
+			if ( !ShowStep( Beside( payment, billing ), () => payment.IsValid() & billing.IsValid(), args ) ) {
 				return 1;
 			}
 			PersonType c = billing.Customer;

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using CommonCL;
 using CommonCtrl;
 using CreditCardCtrlCL;
@@ -20,7 +19,6 @@ namespace Example
 			BillingInformationCtrl billing = BillingStep( new PersonType {
 				Name = new NameType { FirstName = args[2], LastName = args[3] },
 				Address = new AddressType { AddressLine1 = args[4], City = args[5], State = args[6], ZipCode = args[7], Country = "US" } } );
-			billing.Dock = DockStyle.Right;
 			SinglePaymentCtrl payment = PaymentStep( args[8] );
 			var request = new CreditCardPaymentType { TransactionBase = payment.TransactionBase, Merchant = new MerchantType { MerchantID = "Example", MerchantKey = "Example" } };
 			if ( args.Length > 10 && args[9] != "--ok" ) {
@@ -34,10 +32,7 @@ namespace Example
 				UI = new SinglePaymentUIType { TransactionBase = new UITransactionBaseType { CustomerNumber = Shown() }, CanEditAccount = true } };
 			payment.AddPaymentControl( card );
 
-			var steps = new Panel { Dock = DockStyle.Fill };
-			steps.Controls.Add( payment );
-			steps.Controls.Add( billing );
-			if ( !ShowStep( steps, () => payment.IsValid() & billing.IsValid(), args ) ) {
+			if ( !ShowStep( Beside( payment, billing ), () => payment.IsValid() & billing.IsValid(), args ) ) {
 				return 1;
 			}
 			request = card.CreditCardPayment;

@@ -13,7 +13,8 @@ namespace Example
 	static partial class Program
 	{
 		// SettingsCtrlCL: what the console does before its settings dialog (load or create the
-		// settings, register with the gateway in the background), then the dialog.
+		// settings, register with the gateway in the background and wait for its answer, 30 s at
+		// the most), then the dialog.
 		static int SettingsVerb( string[] args ) {
 			string file = Path.Combine( Utils.UserDataDirectory, "Settings.xml" );
 			Settings settings = File.Exists( file ) ? Serializer<Settings>.FromString( File.ReadAllText( file ) )
@@ -23,6 +24,7 @@ namespace Example
 
 			var module = new CytaNixModuleType { ModuleID = settings.ModuleID, ApplicationName = GlobalVariables.APPLICATION_NAME, ApplicationKey = GlobalVariables.APPLICATION_KEY };
 			var registration = new RegisterWorker( new VanRequest_v1 { CytaNixModule = module } ) { EventLog = log };
+			var answered = new System.Threading.ManualResetEvent( false );
 			registration.RunWorkerCompleted += ( s, e ) => {
 				VanResponse_v1 response = registration.Result;
 				if ( response != null ) {
@@ -31,8 +33,10 @@ namespace Example
 					GlobalVariables._evtRegistered.Set();
 				}
 				Console.WriteLine( "registration: " + ( response != null ? "done" : "failed" ) );
+				answered.Set();
 			};
 			registration.RunWorkerAsync();
+			answered.WaitOne( 30000 );
 
 			var dialog = new frmSettings { Settings = settings, Log = log, Publishing = new CytaNixPublisher(), CytaNixModule = module,
 				ModuleFeatures = GlobalVariables._moduleFeatures ?? new CytaNixModuleFeeatureType[0] };

@@ -53,9 +53,15 @@ namespace DataExtension
             return 0;
         }
 
+        /// <summary>
+        /// The host calls it whether or not Initialize ran.
+        /// </summary>
         public int Shutdown()
         {
-            _messages.Dispose();
+            if (_messages != null)
+            {
+                _messages.Dispose();
+            }
             return 0;
         }
     }

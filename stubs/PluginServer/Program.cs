@@ -1,7 +1,8 @@
 // Stand-in for the plug-in server, which can't be had here. It offers the data extensions of a
 // folder, one subfolder per id, on http://127.0.0.1:<port>/:
 //   PluginServer <port> <data extensions folder>
-//   GET /install/data extensions/list.xml         the plug-ins: DataSet table DataExtension (Id, Name)
+//   GET /install/data extensions/list.xml         the plug-ins: DataSet table DataExtension (Id, Name,
+//                                                  from the folder's name.txt, else the id)
 //   GET /install/data extensions/<id>/<id>.xml.gz  the package, built on request: gzipped DataSet
 //                                                  XML, one row a file (FileName, base64 FileData)
 using System;
@@ -42,7 +43,7 @@ namespace PluginServer
                 {
                     string[] parts = path.Substring(ROOT.Length).Split('/');
                     string extension = Path.Combine(folder, parts[0]);
-                    if (parts.Length == 2 && parts[1] == parts[0] + ".xml.gz" && parts[0] != ".." && Directory.Exists(extension))
+                    if (parts.Length == 2 && parts[1] == parts[0] + ".xml.gz" && Directory.Exists(extension))
                     {
                         answer = Package(extension);
                     }
@@ -66,7 +67,8 @@ namespace PluginServer
             table.Columns.Add("Name");
             foreach (string extension in Directory.GetDirectories(folder))
             {
-                table.Rows.Add(Path.GetFileName(extension), Path.GetFileName(extension));
+                string name = Path.Combine(extension, "name.txt");
+                table.Rows.Add(Path.GetFileName(extension), File.Exists(name) ? File.ReadAllText(name).Trim() : Path.GetFileName(extension));
             }
             var writer = new StringWriter();
             list.WriteXml(writer);

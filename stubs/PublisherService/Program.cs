@@ -1,10 +1,10 @@
 // Stand-in for the publisher web service, which can't be had here: the contract of 008's service
 // reference over BasicHttpBinding, kept in memory.
 //   PublisherService <port>    serves http://127.0.0.1:<port>/PublisherService
-// Register makes a module's token known and opens its data provider's queue; PublishMessage
-// queues a message; GetSubscriptions returns and clears the queue; GetContent returns it as it is;
-// UpdateContent replaces it; RemoveDataProvider drops it. An unknown token gets status 401, an
-// unknown data provider 404.
+// Any non-empty token is taken; a data provider's queue opens at its first use. Register opens it
+// too; PublishMessage queues a message; GetSubscriptions returns and clears the queue; GetContent
+// returns it as it is; UpdateContent replaces it; RemoveDataProvider drops it. An empty or missing
+// token gets status 401.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,6 @@ namespace PublisherServiceStandIn
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single)]
     public class PublisherService : IPublisherService
     {
-        readonly HashSet<string> _tokens = new HashSet<string>();
         readonly Dictionary<string, List<MessageModel>> _queues = new Dictionary<string, List<MessageModel>>();
 
         static void Main(string[] args)
@@ -37,28 +36,25 @@ namespace PublisherServiceStandIn
         }
 
         /// <summary>
-        /// Null when the request may go on, else the refusal.
+        /// Null when the request may go on, its data provider's queue open, else the refusal.
         /// </summary>
-        ResponseModel Refusal(PublisherRequestModel request, bool needsQueue)
+        ResponseModel Refusal(PublisherRequestModel request)
         {
-            if (request.Authentication == null || !_tokens.Contains(request.Authentication.Token))
-                return Status(401, "Unknown token");
-            if (needsQueue && (request.DataProvider == null || !_queues.ContainsKey(request.DataProvider.Identifier)))
-                return Status(404, "Unknown data provider");
+            if (request.Authentication == null || string.IsNullOrEmpty(request.Authentication.Token))
+                return Status(401, "No token");
+            if (!_queues.ContainsKey(request.DataProvider.Identifier))
+                _queues[request.DataProvider.Identifier] = new List<MessageModel>();
             return null;
         }
 
         public PublisherRegisterResponseModel Register(PublisherRegisterRequestModel request)
         {
-            _tokens.Add(request.Authentication.Token);
-            if (!_queues.ContainsKey(request.DataProvider.Identifier))
-                _queues[request.DataProvider.Identifier] = new List<MessageModel>();
-            return new PublisherRegisterResponseModel { Response = Status(200, "Registered") };
+            return new PublisherRegisterResponseModel { Response = Refusal(request) ?? Status(200, "Registered") };
         }
 
         public PublisherPublishMessageResponseModel PublishMessage(PublisherPublishMessageRequestModel request)
         {
-            ResponseModel refusal = Refusal(request, true);
+            ResponseModel refusal = Refusal(request);
             if (refusal == null)
                 _queues[request.DataProvider.Identifier].Add(request.Message);
             return new PublisherPublishMessageResponseModel { Response = refusal ?? Status(200, "Published") };
@@ -66,7 +62,7 @@ namespace PublisherServiceStandIn
 
         public PublisherGetSubscriptionsResponseModel GetSubscriptions(PublisherGetSubscriptionsRequestModel request)
         {
-            ResponseModel refusal = Refusal(request, true);
+            ResponseModel refusal = Refusal(request);
             if (refusal != null)
                 return new PublisherGetSubscriptionsResponseModel { Response = refusal };
             List<MessageModel> queue = _queues[request.DataProvider.Identifier];
@@ -77,7 +73,7 @@ namespace PublisherServiceStandIn
 
         public PublisherGetContentResponseModel GetContent(PublisherGetContentRequestModel request)
         {
-            ResponseModel refusal = Refusal(request, true);
+            ResponseModel refusal = Refusal(request);
             return new PublisherGetContentResponseModel
             {
                 Response = refusal ?? Status(200, "OK"),
@@ -87,7 +83,7 @@ namespace PublisherServiceStandIn
 
         public PublisherUpdateContentResponseModel UpdateContent(PublisherUpdateContentRequestModel request)
         {
-            ResponseModel refusal = Refusal(request, true);
+            ResponseModel refusal = Refusal(request);
             if (refusal == null)
                 _queues[request.DataProvider.Identifier] = (request.Messages ?? new MessageModel[0]).ToList();
             return new PublisherUpdateContentResponseModel { Response = refusal ?? Status(200, "Updated") };
@@ -95,7 +91,7 @@ namespace PublisherServiceStandIn
 
         public PublisherRemoveDataProviderResponseModel RemoveDataProvider(PublisherRemoveDataProviderRequestModel request)
         {
-            ResponseModel refusal = Refusal(request, true);
+            ResponseModel refusal = Refusal(request);
             if (refusal == null)
                 _queues.Remove(request.DataProvider.Identifier);
             return new PublisherRemoveDataProviderResponseModel { Response = refusal ?? Status(200, "Removed") };

@@ -1,6 +1,7 @@
 // Stand-in for the payment gateway ("VAN"), which can't be had here. It answers every call that
 // CommonCL.Van makes, in the format Van writes, on http://127.0.0.1:<port>/:
-//   VanServer <port> <data extensions folder, one subfolder per extension id>
+//   VanServer <port> <data extensions folder, one subfolder per extension id> [<feature id> ...]
+// Registration grants every module the features named on the command line.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -26,8 +27,8 @@ namespace VanServer
     {
         static string _extensions;
         static int _keyIndex;
-        static readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
-        static readonly Dictionary<string, string> _applications = new Dictionary<string, string>();
+        static int[] _features;
+        static readonly HashSet<string> _applications = new HashSet<string>();
         static readonly Dictionary<string, SessionKey> _sessionKeys = new Dictionary<string, SessionKey>();
         static readonly RandomNumberGenerator _random = RandomNumberGenerator.Create();
 
@@ -35,10 +36,11 @@ namespace VanServer
         {
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VanServer <port> <data extensions folder>");
+                Console.WriteLine("usage: VanServer <port> <data extensions folder> [<feature id> ...]");
                 return 2;
             }
             _extensions = args[1];
+            _features = args.Skip(2).Select(int.Parse).ToArray();
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
             listener.Start();
@@ -50,7 +52,7 @@ namespace VanServer
                 try
                 {
                     string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    lock (_tokens)
+                    lock (_applications)
                     {
                         answer = Answer(context.Request.Url.AbsolutePath.Trim('/'), body);
                     }
@@ -78,7 +80,7 @@ namespace VanServer
             switch (operation)
             {
                 case "GetApplicationProfile":
-                    if (!_applications.ContainsKey(arg("applicationId")))
+                    if (!_applications.Contains(arg("applicationId")))
                         throw new ArgumentException("Unknown application " + arg("applicationId"));
                     var profile = new ApplicationProfileResposeType { Application = new ApplicationType { ApplicationID = arg("applicationId") } };
                     return Serializer<ApplicationProfileResposeType>.ToString(profile);
@@ -92,8 +94,8 @@ namespace VanServer
                 case "GetDataExtensionManifest":
                     return Manifest(ExtensionFolder(arg("id")));
                 case "GetDataExtensionFile":
-                    string file = Path.GetFullPath(Path.Combine(ExtensionFolder(arg("id")), arg("path").Replace('\\', Path.DirectorySeparatorChar)));
-                    if (!file.StartsWith(ExtensionFolder(arg("id")) + Path.DirectorySeparatorChar) || !File.Exists(file))
+                    string file = Path.Combine(ExtensionFolder(arg("id")), arg("path").Replace('\\', Path.DirectorySeparatorChar));
+                    if (!File.Exists(file))
                         throw new FileNotFoundException("No such file " + arg("path"));
                     return Results("Content", Convert.ToBase64String(File.ReadAllBytes(file)));
                 default:
@@ -113,13 +115,11 @@ namespace VanServer
             {
                 throw new ArgumentException("Invalid module data");
             }
-            string token = Hex(16);
-            _tokens[module.ModuleID] = token;
-            _applications[module.ApplicationKey] = module.ApplicationName;
+            _applications.Add(module.ApplicationKey);
             return new VanResponse_v1
             {
-                AccessToken = token,
-                ModuleFeatures = new[] { 1, 4, 5 }.Select(id => new CytaNixModuleFeeatureType { FeatureID = id, Active = true }).ToArray()
+                AccessToken = Hex(16),
+                ModuleFeatures = _features.Select(id => new CytaNixModuleFeeatureType { FeatureID = id, Active = true }).ToArray()
             };
         }
 
@@ -145,7 +145,7 @@ namespace VanServer
         static string ExtensionFolder(string id)
         {
             string folder = Path.GetFullPath(Path.Combine(_extensions, id));
-            if (id == "" || Path.GetDirectoryName(folder) != Path.GetFullPath(_extensions).TrimEnd(Path.DirectorySeparatorChar) || !Directory.Exists(folder))
+            if (id == "" || !Directory.Exists(folder))
                 throw new DirectoryNotFoundException("Unknown data extension " + id);
             return folder;
         }

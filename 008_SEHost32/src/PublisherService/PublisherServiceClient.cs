@@ -2,10 +2,6 @@ using System.CodeDom.Compiler;
 using System.ServiceModel;
 
 namespace SEHost32.PublisherService {
-    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public interface IPublisherServiceChannel : IPublisherService, IClientChannel {
-    }
-
     /// <summary>
     /// Client of the publisher web service; its endpoint is the client endpoint for contract
     /// PublisherService.IPublisherService in the program's configuration.
