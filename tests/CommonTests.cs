@@ -50,7 +50,7 @@ namespace Tests
 			Assert.True( CheckMod10.IsValid( "011000015" ) );
 			Assert.False( CheckMod10.IsValid( "011000016" ) );
 			Assert.False( CheckMod10.IsValid( null ) );
-			Assert.Throws<FormatException>( () => CheckMod10.IsValid( "01100A015" ) );
+			Assert.False( CheckMod10.IsValid( "01100A015" ) );
 		}
 
 		[Fact]
@@ -125,7 +125,7 @@ namespace Tests
 			listener.Prefixes.Add( "http://127.0.0.1:" + port + "/" );
 			listener.Start();
 			var server = new Thread( () => {
-				for ( int i = 0; i < 2; i++ ) {
+				for ( int i = 0; i < 3; i++ ) {
 					var context = listener.GetContext();
 					string body = new StreamReader( context.Request.InputStream ).ReadToEnd();
 					byte[] answer = System.Text.Encoding.ASCII.GetBytes( context.Request.ContentType + "|" + body );
@@ -140,6 +140,10 @@ namespace Tests
 				var response = Http.PostEx( url, "a=" + Http.UrlEncode( "b c" ), 5000 );
 				Assert.Equal( 200, response.StatusCode );
 				Assert.Equal( "application/x-www-form-urlencoded|a=b+c", response.Response );
+				// The listener answers chunked, with no length.
+				var http = new Http { URL = url, Method = "POST", RequestMessageBody = "<b/>", RequestContentType = "text/xml" };
+				Assert.Equal( 200, http.Send() );
+				Assert.Equal( "text/xml|<b/>", http.ResponseMessageBody );
 			}
 			finally {
 				server.Join( 5000 );

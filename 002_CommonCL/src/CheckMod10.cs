@@ -13,14 +13,16 @@ namespace CommonCL
             char cLastChecksumNumber;   // last checksum number
             string sLastChecksumNumber; // last checksum as string
 
-			// A non-digit before the last position makes int.Parse throw instead of returning
-			// false. A single character is checked against a sum of 0, so only "0" passes.
+			// A single character is checked against a sum of 0, so only "0" passes.
 			if (sData == null || sData.Length == 0)
 				return false;
 
             // Loop through all digits except the checksum digit
             for (int i = 0; i < sData.Length - 1; i++)
             {
+                if (sData[i] < '0' || sData[i] > '9')
+                    return false;
+
                 switch (iMult)
                 {
                     case 1:

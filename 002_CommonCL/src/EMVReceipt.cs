@@ -189,7 +189,7 @@ namespace CommonCL
 
             if (masked.Contains('*'))
             {
-                masked = masked.Replace("**", "XXX");
+                masked = masked.Replace('*', 'X');
             }
 
             return masked;

@@ -22,10 +22,9 @@ namespace CommonCL
 		{
 			get
 			{
-				// Treats the path as a folder unless it ends with a separator, in which case it is
-				// returned as is without the file name; WriteEntry always appends the file name.
-				// An empty path throws here.
-				return _path[_path.Length - 1] != Path.DirectorySeparatorChar ? _path + Path.DirectorySeparatorChar + "CytaNix.log" : _path;
+				// The file that WriteEntry writes: the folder, a separator unless it ends with one,
+				// and the file name. An empty path throws here.
+				return _path[_path.Length - 1] != Path.DirectorySeparatorChar ? _path + Path.DirectorySeparatorChar + "CytaNix.log" : _path + "CytaNix.log";
 			}
 		}
 

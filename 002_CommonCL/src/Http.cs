@@ -272,9 +272,9 @@ namespace CommonCL
         }
 
         /// <summary>
-        /// Returns the HTTP status code. ResponseHeaders is reset on every call, and
-        /// ResponseMessageBody and ResponseContentType are set only when the response declares a
-        /// positive length.
+        /// Returns the HTTP status code. ResponseHeaders, ResponseMessageBody and
+        /// ResponseContentType are reset on every call, and the body values are set unless the
+        /// response declares a length of 0.
         /// </summary>
         public int Send()
         {
@@ -282,6 +282,7 @@ namespace CommonCL
             // GetResponse before it is used.
             var result = 500;
             ResponseHeaders = new Dictionary<string, string>();
+            ResponseMessageBody = ResponseContentType = null;
             
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
             httpWebRequest.Method = Method;
@@ -313,9 +314,8 @@ namespace CommonCL
             using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
             {
                 result = (int)httpWebResponse.StatusCode;
-                // Chunked responses or responses of unknown length report -1, so their headers and
-                // body are skipped, and the previous body values are left in place.
-                if (httpWebResponse.ContentLength > 0)
+                // Chunked responses or responses of unknown length report -1 and are read too.
+                if (httpWebResponse.ContentLength != 0)
                 {
                     foreach (var header in httpWebResponse.Headers.AllKeys)
                     {
