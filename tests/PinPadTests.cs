@@ -127,10 +127,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Ipp320RefusesAZeroAmount() {
+		public void Ipp320RefusesAZeroAmountAndAnAnswerItCannotShow() {
 			var pad = new iPP320 { EventLog = new CommonCL.EventLog( Path.GetTempPath(), false ) };
 			Assert.Equal( 1, pad.BeforeCaptureData( "0.00|1|M1|K1" ) );
 			Assert.Equal( "Amount must be greater than 0", pad.Message );
+			// No pad is connected, so the answer cannot be shown on it.
+			string args = "";
+			Assert.Equal( 1, pad.AfterCaptureData( ref args ) );
 		}
 	}
 }

@@ -193,16 +193,16 @@ namespace iPP320CL
 
 		private void MyConnectState(int ConnectState)
 		{
-			// The field is read twice, so a handler removed on another thread in between can leave
-			// a null invocation.
-			if (m_OnConnectionState != null)
-				m_OnConnectionState(ConnectState);
+			var handler = m_OnConnectionState;
+			if (handler != null)
+				handler(ConnectState);
 		}
 
 		private void MyPowerUp()
 		{
-			if (m_OnPowerUp != null)
-				m_OnPowerUp();
+			var handler = m_OnPowerUp;
+			if (handler != null)
+				handler();
 		}
 
 		/// <summary>
@@ -211,8 +211,9 @@ namespace iPP320CL
 		/// </summary>
 		private void MyMsrDisp(int Status, string Track1, string Track2, string KeyPressed )
 		{
-			if (m_OnMsrDisp != null)
-				m_OnMsrDisp(Status, Track1, Track2, KeyPressed);
+			var handler = m_OnMsrDisp;
+			if (handler != null)
+				handler(Status, Track1, Track2, KeyPressed);
 		}
 
 		public void Dispose()

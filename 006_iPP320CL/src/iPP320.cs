@@ -182,6 +182,7 @@ namespace iPP320CL
                 m_connected = null;
 
                 m_cpx.Dispose();
+                m_cpx = null;
 
                 m_message = GlobalMessages.ConnectionError; 
                 return 2;
@@ -555,11 +556,11 @@ namespace iPP320CL
 																		   m_amount))
                                     {
                                         AddLogEntry("Transaction reversed");
-                                        response.Response.ResponseMessage = "INVALID HOST MAC";
-                                        response.Response.ResponseCode = "499   ";
-                                        response.Response.ResponseIndicator = "E";
-                                        args = response.ToXml();
                                     }
+                                    response.Response.ResponseMessage = "INVALID HOST MAC";
+                                    response.Response.ResponseCode = "499   ";
+                                    response.Response.ResponseIndicator = "E";
+                                    args = response.ToXml();
                                 }
                             }
                             else if (keyIndexChanged)
@@ -588,9 +589,11 @@ namespace iPP320CL
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                AddLogEntry(ex.Message);
+                m_message = ex.Message;
+                return 1;
             }
             finally
             {
@@ -861,12 +864,14 @@ namespace iPP320CL
 			if ((res = m_cpx.LoadMasterSessionKey(0, 0, tpk, null, m_serialnumber, 0)) != 0)
 			{
 				AddLogEntry(String.Format("Failed loading TPK PIN key, <{0}>", res));
+				return res;
 			}
 
 			AddLogEntry("Loading TAK MAC Key");
 			if ((res = m_cpx.LoadMasterSessionKey(1, 2, tak, null, m_serialnumber, 0)) != 0)
 			{
 				AddLogEntry(String.Format("Failed loading TAK MAC key, <{0}>", res));
+				return res;
 			}
 
 			return 0;
