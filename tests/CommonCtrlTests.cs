@@ -132,6 +132,12 @@ namespace Tests
 	[Collection( "UI" )]
 	public class CommonCtrlTests
 	{
+		readonly GatewayFixture _services;
+
+		public CommonCtrlTests( GatewayFixture services ) {
+			_services = services;
+		}
+
 		static BillingInformationCtrl BillingStep( PersonType customer ) {
 			var ui = new UIPersonType {
 				Name = new UINameType { FirstName = UI.Field(), MI = UI.Field(), LastName = UI.Field() },
@@ -160,6 +166,9 @@ namespace Tests
 
 				UI.Find<FormFieldCtrl>( billing, "ffLastName" ).Value = "";
 				Assert.False( billing.IsValid() );
+
+				billing.Customer = new PersonType { Name = new NameType(), Address = new AddressType { State = "New York", Country = "United States" } };
+				Assert.Equal( "New York", UI.Find<DropDownFieldCtrl>( billing, "ddfState" ).Value );
 			}
 		}
 
@@ -186,6 +195,14 @@ namespace Tests
 
 				UI.Find<FormFieldCtrl>( payment, "ffSubtotal" ).Value = "-10";
 				Assert.False( payment.IsValid() );
+			}
+
+			var noSubtotal = PaymentStep( "110", "8" );
+			noSubtotal.UI = new UITransactionBaseType { Reference1 = UI.Field(), Amount = new UIField(), TaxAmount = UI.Field(), ShippingAmount = UI.Field() };
+			using ( UI.Show( noSubtotal ) ) {
+				Assert.Equal( "110.00", noSubtotal.TotalAmount );
+				UI.Find<FormFieldCtrl>( noSubtotal, "ffTax" ).Value = "10";
+				Assert.Equal( "112.00", noSubtotal.TotalAmount );
 			}
 		}
 
@@ -230,6 +247,7 @@ namespace Tests
 			Assert.NotEqual( -1, worker );
 			Assert.NotEqual( Thread.CurrentThread.ManagedThreadId, worker );
 			Assert.Equal( "half", UI.Find<Label>( progress, "lblStatus" ).Text );
+			Assert.Equal( DialogResult.Abort, new frmProgress( frm => { throw new IOException(); } ).ShowDialog() );
 		}
 
 		[Fact]
@@ -242,6 +260,13 @@ namespace Tests
 			Assert.Equal( "Quebec", iso.GetSubdivision( "Canada", "qc" ).Single().Name );
 			Assert.Empty( iso.GetSubdivision( "US", "US-NY" ) );
 			Assert.Equal( 13, iso.GetCountrySubdivisionNames( "CA" ).Count );
+
+			// From the gateway, with no cache folder to write to.
+			_services.Run( () => {
+				Directory.Delete( Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.LocalApplicationData ), "Fabrikam Billing" ), true );
+				var fetched = new Iso3166();
+				Assert.True( System.Threading.Tasks.Task.Run( () => fetched.Countries ).Wait( 20000 ) );
+			} );
 		}
 
 		[Fact]

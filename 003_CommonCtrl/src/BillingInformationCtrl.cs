@@ -268,12 +268,13 @@ namespace CommonCtrl
 
                 ffAddress.Value = _customer.Address.AddressLine1;
                 ffCity.Value = _customer.Address.City;
+                // The country first: choosing it refills the state list and picks its first entry.
+                ddfCountry.Value = _customer.Address.Country;
                 ddfState.Value = _customer.Address.State;
                 ffZip.Value = _customer.Address.ZipCode;
                 ffTelephone.Value = _customer.Address.Telephone;
                 ffFax.Value = _customer.Address.Fax;
                 ffEmail.Value = _customer.Address.EmailAddress;
-                ddfCountry.Value = _customer.Address.Country;
             }
         }
 

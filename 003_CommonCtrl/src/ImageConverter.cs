@@ -25,8 +25,9 @@ namespace CommonCtrl
             }
             finally
             {
-                // The stream is closed before returning, whether or not decoding succeeded.
-                if (ms != null)
+                // The image reads from its stream for as long as it lives, so the stream is closed
+                // only when decoding failed.
+                if (ms != null && img == null)
                 {
                     ms.Close();
                 }

@@ -129,8 +129,14 @@ namespace CommonCtrl
             else
             {
                 // Rewriting the file also renews its write time, which CreateInstance compares
-                // against its 30-minute window.
-                ds.WriteXml(iso3166Folder + @"\iso_3166.xml");
+                // against its 30-minute window. A failed write leaves the cache as it was.
+                try
+                {
+                    ds.WriteXml(iso3166Folder + @"\iso_3166.xml");
+                }
+                catch (Exception)
+                {
+                }
             }
 
             PopulateData(ds);

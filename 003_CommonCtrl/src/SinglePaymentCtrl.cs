@@ -248,7 +248,8 @@ namespace CommonCtrl
             {
                 Double.TryParse(c.Value, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out shipping);
             }
-            c = (FormFieldCtrl)GetRightControl("ffSubtotal");
+            // Kept in the subtotal field even when it was removed, for amount_Leave.
+            c = ffSubtotal;
             if (c != null)
             {
                 System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-US");
@@ -257,8 +258,8 @@ namespace CommonCtrl
         }
 
         /// <summary>
-        /// Total = subtotal + tax + shipping. When the subtotal field has been removed, the current
-        /// total text is used in its place.
+        /// Total = subtotal + tax + shipping. When the subtotal field has been removed, the subtotal
+        /// that CalcSubtotal kept in it is used.
         /// </summary>
         void amount_Leave(object sender, EventArgs e)
         {
@@ -273,7 +274,7 @@ namespace CommonCtrl
             }
             else
             {
-                c = (FormFieldCtrl)GetRightControl("ffGrandTotal");
+                c = ffSubtotal;
                 if (c != null)
                 {
                     Double.TryParse(c.Value, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out subtotal);

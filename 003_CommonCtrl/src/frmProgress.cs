@@ -91,7 +91,9 @@ namespace CommonCtrl
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Closes whether the work completed or threw; e.Error is not read.
+            // Work that threw closes the dialog with Abort, so the caller can tell it failed.
+            if (e.Error != null)
+                this.DialogResult = DialogResult.Abort;
             this.Close();
         }
     }
