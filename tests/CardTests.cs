@@ -62,6 +62,11 @@ namespace Tests
 				month.SelectedItem = DateTime.Now.AddMonths( -1 ).ToString( "MM" );
 				Assert.Equal( DateTime.Now.Month == 1, card.IsValid() );
 			}
+
+			card = CardEntry( null, null, null );
+			card.UI = null;
+			using ( UI.Show( card ) )
+				Assert.False( UI.Find<Button>( card, "btnSwipe" ).Enabled );
 		}
 
 		[Fact]
@@ -115,6 +120,11 @@ namespace Tests
 				Assert.True( vault.IsValid() );
 				Assert.Equal( "5500000000000004|1230", vault.VaultProcess.Data );
 			}
+
+			vault = new CreditCardCtrlCL.VaultCtrl { VaultProcess = new VaultProcessType(),
+				UI = new VaultOperationUIType { AccountNumber = new UIField { Enabled = true, Visible = false } } };
+			using ( UI.Show( vault ) )
+				Assert.True( UI.Find<LinkLabel>( vault, "llblEdit" ).Visible );
 		}
 
 		[Fact]

@@ -180,9 +180,9 @@ namespace CreditCardCtrlCL
             }
             
             // The customer number stays on the panel only when Level 2 data is present, or Level 3
-            // data that is not just for reporting, and the UI settings also allow it. Otherwise it
-            // is removed, so IsValid never checks it.
-            SetupControl("ffCustomerNumber", UI.TransactionBase.CustomerNumber.Enabled, (_creditCardPayment.Level2 != null || (_creditCardPayment.Level3 != null && _creditCardPayment.Level3ForReporting == false)) && UI.TransactionBase.CustomerNumber.Visible);
+            // data that is not just for reporting, and the UI settings, where set, also allow it.
+            // Otherwise it is removed, so IsValid never checks it.
+            SetupControl("ffCustomerNumber", UI == null || UI.TransactionBase.CustomerNumber.Enabled, (_creditCardPayment.Level2 != null || (_creditCardPayment.Level3 != null && _creditCardPayment.Level3ForReporting == false)) && (UI == null || UI.TransactionBase.CustomerNumber.Visible));
 
             if (_creditCardPayment.Level2 != null && _creditCardPayment.Level2.CustomerNumber != null)
             {

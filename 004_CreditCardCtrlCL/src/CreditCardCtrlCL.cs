@@ -99,6 +99,7 @@ namespace CreditCardCtrlCL
 			// Ignore, a timeout or any other non-Void close reports null to the controller.
 			if (DialogResult != DialogResult.OK)
 				_controller.SubmitAvsCvvVoids(null);
+			_wizard.PaDssTimeout -= new CommonCtrl.frmWizardBase.PaDssTimeoutEventHandler(_wizard_PaDssTimeout);
 		}
 
 		#endregion

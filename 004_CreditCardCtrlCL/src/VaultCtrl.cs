@@ -192,7 +192,7 @@ namespace CreditCardCtrlCL
 			ffCardNumber.Enabled = this._ui.AccountNumber.Enabled;
 			// When the number is hidden, only its last four digits are shown. The Edit link
 			// appears only when the number is hidden but editable.
-			if (!this._ui.AccountNumber.Visible)
+			if (!this._ui.AccountNumber.Visible && _vaultProcess != null && _vaultProcess.Data != null)
 				ffCardNumber.Value = this.ToMaskedString(_vaultProcess.Data.Split('|')[0]);
 			if (!this._ui.AccountNumber.Visible && this._ui.AccountNumber.Enabled)
 			{
