@@ -106,11 +106,22 @@ namespace Tests
 				Assert.Equal( 0, pad.AfterCaptureData( ref args ) );
 				ResponseType reversed = PaymentResponseType.FromXml( args ).Response;
 				Assert.Equal( new[] { "INVALID HOST MAC", "499   ", "E" }, new[] { reversed.ResponseMessage, reversed.ResponseCode, reversed.ResponseIndicator } );
+
+				// Key index 0 was never issued, so the gateway refuses the reversal: still an error.
+				Customer( Debit );
+				pad = Pad();
+				Assert.Equal( 0, pad.BeforeCaptureData( "12.50|27|M1|K1" ) );
+				pad.CaptureData( "" );
+				args = new PaymentResponseType {
+					Response = new ResponseType { ResponseCode = "000", ResponseIndicator = "A", ResponseMessage = "APPROVED" },
+					TransactionResponse = new TransactionResponseType { VANReference = "V3", AuxiliaryData = "MAC 0000000000000000#EK  0#TPK " + tpk + "#TAK " + tak } }.ToXml();
+				Assert.Equal( 0, pad.AfterCaptureData( ref args ) );
+				Assert.Equal( "E", PaymentResponseType.FromXml( args ).Response.ResponseIndicator );
 			} );
 		}
 
 		[Fact]
-		public void PadRefusesAZeroAmountAFailedReadAndACancel() {
+		public void PadRefusesAZeroAmountAFailedReadACancelAndATimeout() {
 			_services.Run( () => {
 				i3070 pad = Pad();
 				Assert.Equal( 1, pad.BeforeCaptureData( "0.00|1|M1|K1" ) );
@@ -123,6 +134,11 @@ namespace Tests
 				pad = Pad();
 				Assert.Equal( 1, pad.BeforeCaptureData( "12.50|1|M1|K1" ) );
 				Assert.Equal( "User canceled the transaction.", pad.Message );
+
+				Customer( Debit.Replace( "account=A", "" ) );
+				pad = Pad();
+				Assert.Equal( 2, pad.BeforeCaptureData( "12.50|1|M1|K1" ) );
+				Assert.Equal( "PIN pad error 1", pad.Message );
 			} );
 		}
 

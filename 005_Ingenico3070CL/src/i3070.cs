@@ -147,7 +147,7 @@ namespace Ingenico3070CL
                                                                     StringBuilder inputResult);
 
         [DllImport("IngenicoCPX", EntryPoint = "cpxGetErrorString")]
-        public static extern string cpxGetErrorString(int errorNo);
+        public static extern IntPtr cpxGetErrorString(int errorNo);
 
         #endregion
 
@@ -415,7 +415,7 @@ namespace Ingenico3070CL
             }
             else
             {
-                string errorMsg = cpxGetErrorString(amtConfResult);
+                string errorMsg = Marshal.PtrToStringAnsi(cpxGetErrorString(amtConfResult));
                 _message = errorMsg;
                 AddLogEntry("Result Message:" + _message.ToString());
                 AddLogEntry("Error Code:" + errorMsg.ToString());
@@ -472,6 +472,8 @@ namespace Ingenico3070CL
                         {
                             cpxClearDisplay();
                             cpxBeep(2);
+                            _message = Marshal.PtrToStringAnsi(cpxGetErrorString(iStatus));
+                            return 2;
                         }
                     }
 
@@ -629,11 +631,11 @@ namespace Ingenico3070CL
                                 if (Van.CanadaDebitMacReversal(m_merchantid, m_merchantkey, PraseTrackData(m_trackdata), m_pinblock, m_keyindex.ToString(), m_accounttype, m_serialnumber, responseData.TransactionResponse.VANReference, m_amount))
                                 {
                                     AddLogEntry("Transaction reversed");
-                                    responseData.Response.ResponseMessage = "INVALID HOST MAC";
-                                    responseData.Response.ResponseCode = "499   ";
-                                    responseData.Response.ResponseIndicator = "E";
-                                    args = responseData.ToXml();
                                 }
+                                responseData.Response.ResponseMessage = "INVALID HOST MAC";
+                                responseData.Response.ResponseCode = "499   ";
+                                responseData.Response.ResponseIndicator = "E";
+                                args = responseData.ToXml();
                             }
                         }
                     }
@@ -648,9 +650,12 @@ namespace Ingenico3070CL
                 Thread.Sleep(3000);
                 ResetDevice();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                AddLogEntry(ex.ToString());
+                _message = ex.Message;
+                ResetDevice();
+                return 1;
             }
             finally
             {
@@ -739,6 +744,7 @@ namespace Ingenico3070CL
             if (!_evtConnected.WaitOne(10000))
             {
                 AddLogEntry("Connection timeout");
+                cpxClose();
                 return false;
             }
 
@@ -839,6 +845,8 @@ namespace Ingenico3070CL
                 iStatus = cpxLoadMasterSessionKey(0, 0, tpk, null, serialNumber, 1);
 
                 AddLogEntry("Result: " + iStatus.ToString());
+                if (iStatus != 0)
+                    return false;
 
                 // tak
                 AddLogEntry("Load TAK MAC Key...");
@@ -846,7 +854,7 @@ namespace Ingenico3070CL
 
                 AddLogEntry("Result: " +iStatus.ToString());
 
-                ret = true;
+                ret = iStatus == 0;
             }
             catch (Exception ex)
             {
@@ -953,6 +961,8 @@ namespace Ingenico3070CL
 
         public int Disconnect()
         {
+            cpxClose();
+            _connectionState = CPX_CONNECT_STATE_DISCONNECTED;
             return 0;
         }
 

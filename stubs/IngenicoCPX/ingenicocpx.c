@@ -6,7 +6,8 @@
  *   track1=B4506445006931933^DOE/JOHN^3012120   the card's tracks, without sentinels; no
  *   track2=4506445006931933=3012120             track2 means the card could not be read
  *   key=F                                        the key pressed at the amount (F OK, D/E cancel)
- *   account=A                                    the account key (A checking, B savings)
+ *   account=A                                    the account key (A checking, B savings);
+ *                                                none means the account prompt times out
  *   pin=1234                                     the PIN; none means the customer cancels
  * Session keys given to cpxLoadMasterSessionKey are kept; cpxMacCalculationAsciiVarMode returns
  * the MAC of the data under the loaded key: 64-bit FNV-1a over key ":" data, in 16 hex digits.
@@ -93,18 +94,18 @@ int cpxAmountConfirmationWait(int lineNo, int amountCents, const char *prompt, c
     return 0;
 }
 
-char *cpxGetErrorString(int err)
+const char *cpxGetErrorString(int err)
 {
-    char *text = malloc(32);
-    snprintf(text, 32, "PIN pad error %d", err);
+    static char text[32];
+    snprintf(text, sizeof text, "PIN pad error %d", err);
     return text;
 }
 
 int cpxFunctionKeyPromptWait(const char *l1, const char *l2, const char *l3, const char *l4, char *key)
 {
-    key[0] = pad("account", "A")[0];
+    key[0] = pad("account", "")[0];
     key[1] = 0;
-    return 0;
+    return key[0] ? 0 : 1;
 }
 
 /* An ISO 9564 format 0 PIN block: the PIN field XOR the 12 account digits. */
