@@ -36,6 +36,10 @@ namespace Tests
 			Assert.DoesNotContain( "failed", log );
 
 			Assert.Equal( "", RunHost( "MOD1 TOKEN sample" ) );
+
+			// No plug-in is loaded into this form, so initializing it fails.
+			using ( var main = new SEHost32.frmMain { EventLog = new CommonCL.EventLog( Host, false ) } )
+				Assert.Equal( 3, main.Initialize() );
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace SEHost32
 
         private frmMain _main;
         private Timer _timer;
-        private ManualResetEvent _busy;
+        private AutoResetEvent _busy;
         private List<IDataProviderContainer> _containers;
 
         #endregion
@@ -38,7 +38,7 @@ namespace SEHost32
             _containers = new List<IDataProviderContainer>();
             // Starts signalled so that the first timer tick may run; a tick resets it by taking it
             // and sets it again when done.
-            _busy = new ManualResetEvent(true);
+            _busy = new AutoResetEvent(true);
             // Pings begin at once and repeat every 5000 ms for the life of the host.
             _timer = new Timer(new TimerCallback(TimerElapsed), null, 0, 5000);
         }
@@ -132,13 +132,17 @@ namespace SEHost32
                             {
                                 _main.WriteEntry(string.Format("SED Conatiner failed to respond to attempt {0}, {1}", i, ex));
 
-                                // After the last failed attempt the host form is told to close,
-                                // which ends this process.
+                                // After the last failed attempt the host form is told, on its own
+                                // thread, to close, which ends this process; the pass ends here.
                                 if (i == _retries - 1)
                                 {
-                                    _main.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-                                    _main.Close();
-                                    break;
+                                    _main.BeginInvoke(new Action(() =>
+                                    {
+                                        _main.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                                        _main.Close();
+                                    }));
+                                    _busy.Set();
+                                    return;
                                 }
                                 else
                                 {

@@ -200,8 +200,10 @@ namespace SEHost32
                 }
                 catch (Exception ex)
                 {
-                    // On an exception Result keeps its value from the previous command.
                     WriteEntry(string.Format("Failed initializing data extension, {0}", ex));
+
+                    // 3 marks an exception, as in Configure.
+                    Result = 3;
                 }
             });
 
@@ -251,7 +253,15 @@ namespace SEHost32
                     _timer = null;
                 }
 
-                Result = _dataExtensionFactoryProxy.Shutdown();
+                try
+                {
+                    Result = _dataExtensionFactoryProxy.Shutdown();
+                }
+                catch (Exception ex)
+                {
+                    WriteEntry(string.Format("Failed shutting down data extension, {0}", ex));
+                    Result = 3;
+                }
 
                 // Clears the flag so that closing the form does not run a second shutdown.
                 _initialized = false;
@@ -486,6 +496,12 @@ namespace SEHost32
                 UnloadDataExtension();
 
                 _appDomain = null;
+            }
+
+            // Publishing may have started without initializing, so no shutdown stopped the polls.
+            using (_timer)
+            {
+                _timer = null;
             }
 
             if (_busy != null)
