@@ -62,7 +62,7 @@ namespace CommonCL
 
             foreach (Type t in types)
             {
-                if (type.IsAssignableFrom(t))
+                if (type.IsAssignableFrom(t) && !t.IsAbstract)
                 {
                     return t;
                 }

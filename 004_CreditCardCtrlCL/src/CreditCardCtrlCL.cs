@@ -338,7 +338,7 @@ namespace CreditCardCtrlCL
 
 			foreach (Type t in types)
 			{
-				if (cType.IsAssignableFrom(t))
+				if (cType.IsAssignableFrom(t) && !t.IsAbstract)
 				{
 					return t;
 				}

@@ -42,8 +42,8 @@ namespace VirtualCheckCtrlCL {
       Type chip = typeof(IVirtualCheckDevice);
 
       foreach (Type aType in types) {
-        // Return the first type implementing the interface
-        if (chip.IsAssignableFrom(aType)) {
+        // Return the first class implementing the interface that can be created
+        if (chip.IsAssignableFrom(aType) && !aType.IsAbstract) {
           return aType;
         }
       }

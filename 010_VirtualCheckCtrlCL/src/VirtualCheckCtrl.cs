@@ -49,6 +49,11 @@ namespace VirtualCheckCtrlCL {
             llblEdit.Visible = true;
             ffAccountNumber.Enabled = false;
             ffRoutingNumber.Enabled = false;
+          } else {
+            // A payment without one opens them again for entry.
+            llblEdit.Visible = false;
+            ffAccountNumber.Enabled = true;
+            ffRoutingNumber.Enabled = true;
           }
 
           // The field shows only the last four digits, so it must not be read back while it is
