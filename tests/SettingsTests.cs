@@ -159,6 +159,8 @@ namespace Tests
 				string installed = null;
 				page.PluginInstalled += ( s, e ) => installed = (string)s;
 				using ( UI.Show( page ) ) {
+					// A folder of the plug-in, left by another install since the page was shown, is replaced.
+					Directory.CreateDirectory( Path.Combine( extensions, "messages" ) );
 					UI.Find<Button>( Tile( page, "Message folder" ), "btnInstall" ).PerformClick();
 				}
 				Assert.Equal( "messages", installed );

@@ -191,61 +191,76 @@ namespace SettingsCtrlCL
 
                 state.evtComplete.WaitOne();
                 state.evtComplete.Reset();
+                wc.Dispose();
+                state.evtComplete.Close();
 
                 ex = state.Error;
 
                 if (state.Error == null)
                 {
-                    Thread.Sleep(250);
-
-                    FileInfo file = new FileInfo(filename); //manifest file
-
-                    status = "Decompressing...";
-                    e = new InstallProgressChangedEventArgs(100, status, 0, null);
-                    state.asyncOp.Post(m_onInstallProgressChanged, e);
-
-                    Decompress(file);
-                    file.Delete();
-
-                    status = "Decompressed";
-                    e = new InstallProgressChangedEventArgs(100, status, 100, null);
-                    state.asyncOp.Post(m_onInstallProgressChanged, e);
-
-                    Thread.Sleep(250);
-
-                    filename = filename.Remove(filename.Length - file.Extension.Length);
-
-                    using (DataSet ds = new DataSet())
+                    try
                     {
-                        ds.ReadXml(filename);
+                        Thread.Sleep(250);
 
-                        status = "Extracting files...";
+                        FileInfo file = new FileInfo(filename); //manifest file
 
-                        e = new InstallProgressChangedEventArgs(ds.Tables[0].Rows.Count, status, 0, null);
+                        status = "Decompressing...";
+                        e = new InstallProgressChangedEventArgs(100, status, 0, null);
                         state.asyncOp.Post(m_onInstallProgressChanged, e);
-                        int row = 1;
-                        foreach (DataRow dr in ds.Tables[0].Rows)
+
+                        Decompress(file);
+                        file.Delete();
+
+                        status = "Decompressed";
+                        e = new InstallProgressChangedEventArgs(100, status, 100, null);
+                        state.asyncOp.Post(m_onInstallProgressChanged, e);
+
+                        Thread.Sleep(250);
+
+                        filename = filename.Remove(filename.Length - file.Extension.Length);
+
+                        using (DataSet ds = new DataSet())
                         {
-                            e = new InstallProgressChangedEventArgs(ds.Tables[0].Rows.Count, status, row, null);
+                            ds.ReadXml(filename);
+
+                            status = "Extracting files...";
+
+                            e = new InstallProgressChangedEventArgs(ds.Tables[0].Rows.Count, status, 0, null);
                             state.asyncOp.Post(m_onInstallProgressChanged, e);
-
-                            string target = string.Format("{0}\\{1}.TEMP\\{2}", InstallPath, Id, dr["FileName"]);
-                            if (!IsInsideFolder(temp_path, target))
+                            int row = 1;
+                            foreach (DataRow dr in ds.Tables[0].Rows)
                             {
-                                throw new InvalidDataException("Manifest entry points outside the install folder.");
+                                e = new InstallProgressChangedEventArgs(ds.Tables[0].Rows.Count, status, row, null);
+                                state.asyncOp.Post(m_onInstallProgressChanged, e);
+
+                                string target = string.Format("{0}\\{1}.TEMP\\{2}", InstallPath, Id, dr["FileName"]);
+                                if (!IsInsideFolder(temp_path, target))
+                                {
+                                    throw new InvalidDataException("Manifest entry points outside the install folder.");
+                                }
+                                File.WriteAllBytes(target, Convert.FromBase64String(dr["FileData"].ToString()));
+                                dr["FileData"] = null;
+                                ds.Tables[0].AcceptChanges();
+                                Thread.Sleep(250);
+                                row += 1;
                             }
-                            File.WriteAllBytes(target, Convert.FromBase64String(dr["FileData"].ToString()));
-                            dr["FileData"] = null;
-                            ds.Tables[0].AcceptChanges();
-                            Thread.Sleep(250);
-                            row += 1;
                         }
+
+                        File.Delete(filename);
+
+                        DirectoryInfo di = new DirectoryInfo(string.Format("{0}\\{1}.TEMP", InstallPath, Id));
+                        // A reinstall or update replaces the folder installed before.
+                        if (Directory.Exists(string.Format("{0}\\{1}", InstallPath, Id)))
+                        {
+                            Directory.Delete(string.Format("{0}\\{1}", InstallPath, Id), true);
+                        }
+                        di.MoveTo(string.Format("{0}\\{1}", InstallPath, Id));
                     }
-
-                    File.Delete(filename);
-
-                    DirectoryInfo di = new DirectoryInfo(string.Format("{0}\\{1}.TEMP", InstallPath, Id));
-                    di.MoveTo(string.Format("{0}\\{1}", InstallPath, Id));
+                    catch (Exception exc)
+                    {
+                        // Reported through InstallCompleted like a failed download.
+                        ex = exc;
+                    }
                 }
             }
 

@@ -53,6 +53,7 @@ namespace SettingsCtrlCL
                 _accounts.Add(g);
                 clbAccounts.Items.Add(g.GatewayID);
             }
+            f.Dispose();
         }
 
         private void btnRemove_Click(object sender, EventArgs e)

@@ -69,6 +69,12 @@ namespace SettingsCtrlCL
         private void btnOptions_Click(object sender, EventArgs e)
         {
             int rt = Configure();
+            // A provider that failed while configuring was taken out of publishing.
+            if (Publishing.GetDataProvider(DataExtensionSetting.Id) == null)
+            {
+                DataExtensionSetting.Enabled = false;
+                UpdateStatus(false);
+            }
         }
         private void btnToggle_Click(object sender, EventArgs e)
         {                                 
@@ -182,7 +188,17 @@ namespace SettingsCtrlCL
             // The setting is written to disk before configuring so that, on success, the possibly
             // edited copy can be read back from the same file; the file name is the extension id
             // plus ".SETTINGS" in the application base directory.
-            File.WriteAllText(con, Serializer<DataExtensionSetting>.ToString(DataExtensionSetting));            
+            try
+            {
+                File.WriteAllText(con, Serializer<DataExtensionSetting>.ToString(DataExtensionSetting));            
+            }
+            catch (Exception exc)
+            {
+                Log.WriteEntry(string.Format("Writing data extension settings failed, {0}, {1}", DataExtensionSetting.Id, exc.Message));
+                MessageBox.Show("Unable to configure plugin.");
+                this.Cursor = Cursors.Default;
+                return rt;
+            }
 
             // Try to retrieve existing instance of chosen data provider
             
@@ -195,8 +211,12 @@ namespace SettingsCtrlCL
             if (_dataProvider == null)
             {
                 NewProvider = true;
-                frmProgress frm = new frmProgress(ConfigureDoWork);
-                frm.ShowDialog();
+                using (frmProgress frm = new frmProgress(ConfigureDoWork))
+                {
+                    // Abort: the work threw before the provider was started.
+                    if (frm.ShowDialog() == DialogResult.Abort)
+                        _dataProvider = null;
+                }
             }
 
             if (_dataProvider != null)
@@ -253,6 +273,19 @@ namespace SettingsCtrlCL
                         break;
 
                 }
+
+                // A provider started here that did not join publishing is stopped again.
+                if (NewProvider == true && Publishing.GetDataProvider(DataExtensionSetting.Id) != _dataProvider)
+                {
+                    try
+                    {
+                        _dataProvider.Stop();
+                    }
+                    catch (Exception exc)
+                    {
+                        Log.WriteEntry(string.Format("Stopping data extension failed, {0}, {1}", DataExtensionSetting.Id, exc.Message));
+                    }
+                }
             }
             else
             {
@@ -303,6 +336,7 @@ namespace SettingsCtrlCL
                 // The installer runs asynchronously while this modal dialog blocks input; the
                 // completion handler closes it.
                 m_frmProgress.ShowDialog();
+                m_frmProgress.Dispose();
                 
             }
             else
@@ -328,6 +362,7 @@ namespace SettingsCtrlCL
                 catch(Exception exc)
                 {
                     Log.WriteEntry(string.Format("Unable to verify Plugin connections, <{0}>", exc.Message));
+                    this.Cursor = Cursors.Default;
                     // When the connection check fails, the plugin is assumed to have connections
                     // so the user is always asked before removal.
                     hasRoutes = true;
