@@ -2,6 +2,7 @@ namespace RemoteObjectCL {
   using System;
   using System.Diagnostics;
   using System.IO;
+  using System.Threading;
 
   public class HostProcess<T> {
     Host<T> _host;
@@ -9,6 +10,8 @@ namespace RemoteObjectCL {
     public event EventHandler OnStopped;
 
     public Stream _input;
+
+    readonly ManualResetEvent _stop = new ManualResetEvent( false );
 
     public HostProcess( string[] args, string portName, string objectUri, ObjectMode objectMode ) {
       _host = new Host<T> {
@@ -30,8 +33,9 @@ namespace RemoteObjectCL {
     void _host_OnStarted( object sender, EventArgs e ) {
       Console.WriteLine( "STARTED" );
 
-      // Standard input is used to force a shutdown.
-      Console.ReadLine();
+      // A line on standard input, or a call of Stop, forces a shutdown.
+      ThreadPool.QueueUserWorkItem( state => { Console.ReadLine(); _stop.Set(); } );
+      _stop.WaitOne();
       _host.Stop();
 
       if ( OnStopped != null ) {
@@ -40,9 +44,7 @@ namespace RemoteObjectCL {
     }
 
     public void Stop() {
-      IntPtr handle = Process.GetCurrentProcess().MainWindowHandle;
-
-      User32.PostMessage(handle, User32.WM_KEYDOWN, User32.VK_RETURN, 0);
+      _stop.Set();
     }
   }
 }

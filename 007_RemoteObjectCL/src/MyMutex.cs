@@ -20,6 +20,7 @@ namespace RemoteObjectCL
       if ( error == Win32Calls.ERROR_ALREADY_EXISTS ) {
         // Someone else created the mutex, so we'll give it back to them.
         Win32Calls.ReleaseMutex( _ipHMutex );
+        Win32Calls.CloseHandle( _ipHMutex );
         _ipHMutex = System.IntPtr.Zero;
 
         throw new Exception( "Mutex already exists." );
@@ -44,6 +45,7 @@ namespace RemoteObjectCL
         _pinned.Free();
 
         Win32Calls.ReleaseMutex( _ipHMutex );
+        Win32Calls.CloseHandle( _ipHMutex );
         _ipHMutex = IntPtr.Zero;
       }
     }
@@ -53,6 +55,7 @@ namespace RemoteObjectCL
         _pinned.Free();
 
         Win32Calls.ReleaseMutex( _ipHMutex );
+        Win32Calls.CloseHandle( _ipHMutex );
         _ipHMutex = IntPtr.Zero;
       }
 

@@ -46,6 +46,7 @@ namespace RemoteObjectCL
 					_factory.Close();
 				}
 				catch ( Exception ) {
+					_factory.Abort();
 				}
 			}
 		}

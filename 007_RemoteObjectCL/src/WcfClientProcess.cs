@@ -51,6 +51,9 @@ namespace RemoteObjectCL {
       while ( !exists && new TimeSpan( DateTime.Now.Ticks - startTime ).TotalMilliseconds < millisecondsTimeout )
       {
 				try {
+					if ( _mutexServer != null ) {
+						_mutexServer.Dispose();
+					}
 					_mutexServer = Mutex.OpenExisting( string.Format( "Global\\{0}{1}{2}{3}", _wcfClient.ServerName, _wcfClient.Service, _wcfClient.EndPoint, "Server" ), MutexRights.FullControl );
 
 					exists = _mutexServer.WaitOne(10);

@@ -13,5 +13,8 @@ namespace RemoteObjectCL
     [DllImport( "kernel32.dll" )]
     static public extern bool ReleaseMutex( IntPtr hMutex );
 
+    [DllImport( "kernel32.dll" )]
+    static public extern bool CloseHandle( IntPtr hObject );
+
   }
 }
