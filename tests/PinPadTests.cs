@@ -82,39 +82,32 @@ namespace Tests
 		[Fact]
 		public void ResponseWithAWrongMacIsReversedAndAGoodOneShown() {
 			_services.Run( () => {
-				Customer( Debit );
-				i3070 pad = Pad();
-				Assert.Equal( 0, pad.BeforeCaptureData( "12.50|27|M1|K1" ) );
-				pad.CaptureData( "" );
+				i3070 pad = null;
+				// A new debit capture on the pad, and the host's approval of it.
+				Func<string, string, string> approval = ( reference, auxiliaryData ) => {
+					Customer( Debit );
+					pad = Pad();
+					Assert.Equal( 0, pad.BeforeCaptureData( "12.50|27|M1|K1" ) );
+					pad.CaptureData( "" );
+					return new PaymentResponseType {
+						Response = new ResponseType { ResponseCode = "000", ResponseIndicator = "A", ResponseMessage = "APPROVED" },
+						TransactionResponse = new TransactionResponseType { VANReference = reference, AuxiliaryData = auxiliaryData } }.ToXml();
+				};
 				// The host sends new session keys (key index 7) and the MAC of its answer under them.
 				string tpk = "0123456789ABCDEF", tak = "FEDCBA9876543210";
 				string mac = Mac( tak, "12345678" + "000001" + "000   " + "00000001" + tpk + tak );
-				string good = new PaymentResponseType {
-					Response = new ResponseType { ResponseCode = "000", ResponseIndicator = "A", ResponseMessage = "APPROVED" },
-					TransactionResponse = new TransactionResponseType { VANReference = "V1", AuxiliaryData = "MAC " + mac + "#RRN 12345678#TN  00000001#EK  7#TPK " + tpk + "#TAK " + tak } }.ToXml();
+				string good = approval( "V1", "MAC " + mac + "#RRN 12345678#TN  00000001#EK  7#TPK " + tpk + "#TAK " + tak );
 				string args = good;
 				Assert.Equal( 0, pad.AfterCaptureData( ref args ) );
 				Assert.Same( good, args );
 
-				Customer( Debit );
-				pad = Pad();
-				Assert.Equal( 0, pad.BeforeCaptureData( "12.50|27|M1|K1" ) );
-				pad.CaptureData( "" );
-				args = new PaymentResponseType {
-					Response = new ResponseType { ResponseCode = "000", ResponseIndicator = "A", ResponseMessage = "APPROVED" },
-					TransactionResponse = new TransactionResponseType { VANReference = "V2", AuxiliaryData = "MAC 0000000000000000#RRN 12345678" } }.ToXml();
+				args = approval( "V2", "MAC 0000000000000000#RRN 12345678" );
 				Assert.Equal( 0, pad.AfterCaptureData( ref args ) );
 				ResponseType reversed = PaymentResponseType.FromXml( args ).Response;
 				Assert.Equal( new[] { "INVALID HOST MAC", "499   ", "E" }, new[] { reversed.ResponseMessage, reversed.ResponseCode, reversed.ResponseIndicator } );
 
 				// Key index 0 was never issued, so the gateway refuses the reversal: still an error.
-				Customer( Debit );
-				pad = Pad();
-				Assert.Equal( 0, pad.BeforeCaptureData( "12.50|27|M1|K1" ) );
-				pad.CaptureData( "" );
-				args = new PaymentResponseType {
-					Response = new ResponseType { ResponseCode = "000", ResponseIndicator = "A", ResponseMessage = "APPROVED" },
-					TransactionResponse = new TransactionResponseType { VANReference = "V3", AuxiliaryData = "MAC 0000000000000000#EK  0#TPK " + tpk + "#TAK " + tak } }.ToXml();
+				args = approval( "V3", "MAC 0000000000000000#EK  0#TPK " + tpk + "#TAK " + tak );
 				Assert.Equal( 0, pad.AfterCaptureData( ref args ) );
 				Assert.Equal( "E", PaymentResponseType.FromXml( args ).Response.ResponseIndicator );
 			} );
