@@ -1,6 +1,6 @@
 /*
  * Stand-in for Windows' user32.dll on Linux: only mouse_event, which the keyboard swipe dialog
- * (001 frmKeyboardCardSwipe) calls to click itself. It makes the same left button press and
+ * (GenericKeyboardSwipeReaderCL's frmKeyboardCardSwipe) calls to click itself. It makes the same left button press and
  * release at the pointer through the X server's XTest extension. Built by the build with gcc
  * as libuser32.so (Mono looks for user32.dll under that name).
  */

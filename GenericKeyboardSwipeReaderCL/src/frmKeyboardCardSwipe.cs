@@ -25,8 +25,8 @@ namespace GenericKeyboardSwipeReaderCL
 
         private bool _shown;
         private System.Windows.Forms.TextBox txtKeyboardData;
-        private System.Windows.Forms.PictureBox pictureBox2;
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.PictureBox picDataCover;
+        private System.Windows.Forms.Timer tmrFocus;
         private System.ComponentModel.IContainer components;
 
         public frmKeyboardCardSwipe()
@@ -81,7 +81,7 @@ namespace GenericKeyboardSwipeReaderCL
             Instructions = GlobalMessages.SwipeInstructions;
             // Reclaims focus every second so a swipe is not typed into another window if focus
             // drifts away.
-            timer1.Start();
+            tmrFocus.Start();
         }
 
         public static void SendClick(Point location)
@@ -94,7 +94,7 @@ namespace GenericKeyboardSwipeReaderCL
             mouse_event(MOUSEEVENTF_LEFTUP, 0, 0, 0, new IntPtr());
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void tmrFocus_Tick(object sender, EventArgs e)
         {
             Activate();
             txtKeyboardData.Focus();
@@ -113,9 +113,9 @@ namespace GenericKeyboardSwipeReaderCL
         {
             components = new Container();
             txtKeyboardData = new TextBox();
-            pictureBox2 = new PictureBox();
-            timer1 = new Timer(components);
-            ((ISupportInitialize)(pictureBox2)).BeginInit();
+            picDataCover = new PictureBox();
+            tmrFocus = new Timer(components);
+            ((ISupportInitialize)(picDataCover)).BeginInit();
             SuspendLayout();
             txtKeyboardData.AcceptsReturn = true;
             txtKeyboardData.Location = new Point(14, 147);
@@ -125,18 +125,18 @@ namespace GenericKeyboardSwipeReaderCL
             txtKeyboardData.TabIndex = 3;
             txtKeyboardData.TextChanged += new EventHandler(txtKeyboardData_TextChanged);
 
-            pictureBox2.Location = new Point(12, 147);
-            pictureBox2.Name = "pictureBox2";
-            pictureBox2.Size = new Size(54, 23);
-            pictureBox2.TabIndex = 4;
-            pictureBox2.TabStop = false;
+            picDataCover.Location = new Point(12, 147);
+            picDataCover.Name = "picDataCover";
+            picDataCover.Size = new Size(54, 23);
+            picDataCover.TabIndex = 4;
+            picDataCover.TabStop = false;
 
-            timer1.Interval = 1000;
-            timer1.Tick += new EventHandler(timer1_Tick);
+            tmrFocus.Interval = 1000;
+            tmrFocus.Tick += new EventHandler(tmrFocus_Tick);
 
             AutoScaleDimensions = new SizeF(7F, 13F);
             ClientSize = new Size(385, 179);
-            Controls.Add(pictureBox2);
+            Controls.Add(picDataCover);
             Controls.Add(txtKeyboardData);
             Name = "frmKeyboardCardSwipe";
             TopMost = true;
@@ -144,8 +144,8 @@ namespace GenericKeyboardSwipeReaderCL
             Shown += new EventHandler(frmKeyboardCardSwipe_Shown);
 
             Controls.SetChildIndex(txtKeyboardData, 0);
-            Controls.SetChildIndex(pictureBox2, 0);            
-            ((ISupportInitialize)(pictureBox2)).EndInit();
+            Controls.SetChildIndex(picDataCover, 0);            
+            ((ISupportInitialize)(picDataCover)).EndInit();
             ResumeLayout(false);
             PerformLayout();
         }
