@@ -45,8 +45,7 @@ namespace CommonCL
                     // the error is caught as a failed attempt; the catch then throws again.
                     EventLog.WriteEntry("Sending registration information");
 
-		            VanResponse_v1 response = Van.ProcessRequest(VanRequest);
-                    Result = response;
+                    Result = Van.ProcessRequest(VanRequest);
                 }
 		        catch (System.Exception ex)
 		        {

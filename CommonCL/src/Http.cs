@@ -44,8 +44,6 @@ namespace CommonCL
 		/// </summary>
 		public static string Post(string url, string parameters, int timeoutMilliseconds)
 		{
-			string result = null;
-
 			var request = WebRequest.Create(url);
 			request.ContentType = "application/x-www-form-urlencoded";
 			request.Method = "POST";
@@ -65,8 +63,7 @@ namespace CommonCL
 			{
 				using (var sr = new StreamReader(response.GetResponseStream()))
 				{
-					result = sr.ReadToEnd();
-					return result;
+					return sr.ReadToEnd();
 				}
 			}
 
@@ -78,8 +75,6 @@ namespace CommonCL
 		/// </summary>
 		public static string Post(string url, string parameters, string contentType, int timeoutMilliseconds)
 		{
-			string result = null;
-
 			var request = WebRequest.Create(url);
 			request.ContentType = contentType;
 			request.Method = "POST";
@@ -97,8 +92,7 @@ namespace CommonCL
 			{
 				using (var sr = new StreamReader(response.GetResponseStream()))
 				{
-					result = sr.ReadToEnd();
-					return result;
+					return sr.ReadToEnd();
 				}
 			}
 
@@ -150,8 +144,6 @@ namespace CommonCL
 		/// </summary>
 		public static string Get(string url, int timeoutMilliseconds)
 		{
-			string result = null;
-
 			var request = WebRequest.Create(url);
 			request.Method = "GET";
 			request.Timeout = timeoutMilliseconds;
@@ -160,8 +152,7 @@ namespace CommonCL
 			{
 				using (var sr = new StreamReader(response.GetResponseStream()))
 				{
-					result = sr.ReadToEnd();
-					return result;
+					return sr.ReadToEnd();
 				}
 			}
 
@@ -172,8 +163,6 @@ namespace CommonCL
 		/// </summary>
 		public static string Put(string url, string parameters, int timeoutMilliseconds)
 		{
-			string result = null;
-
 			var request = WebRequest.Create(url);
 			request.ContentType = "application/x-www-form-urlencoded";
 			request.Method = "PUT";
@@ -191,8 +180,7 @@ namespace CommonCL
 			{
 				using (var sr = new StreamReader(response.GetResponseStream()))
 				{
-					result = sr.ReadToEnd();
-					return result;
+					return sr.ReadToEnd();
 				}
 			}
 
@@ -203,8 +191,6 @@ namespace CommonCL
 		/// </summary>
 		public static string Put(string url, string parameters, string contentType, int timeoutMilliseconds)
 		{
-			string result = null;
-
 			var request = WebRequest.Create(url);
 			request.ContentType = contentType;
 			request.Method = "PUT";
@@ -222,8 +208,7 @@ namespace CommonCL
 			{
 				using (var sr = new StreamReader(response.GetResponseStream()))
 				{
-					result = sr.ReadToEnd();
-					return result;
+					return sr.ReadToEnd();
 				}
 			}
 
@@ -234,8 +219,6 @@ namespace CommonCL
 		/// </summary>
 		public static string Delete(string url, int timeoutMilliseconds)
 		{
-			string result = null;
-
 			var request = WebRequest.Create(url);
 			request.ContentType = "application/x-www-form-urlencoded";
 			request.Method = "DELETE";
@@ -245,8 +228,7 @@ namespace CommonCL
 			{
 				using (var sr = new StreamReader(response.GetResponseStream()))
 				{
-					result = sr.ReadToEnd();
-					return result;
+					return sr.ReadToEnd();
 				}
 			}
 		} 
