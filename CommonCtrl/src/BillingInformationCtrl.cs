@@ -32,7 +32,7 @@ namespace CommonCtrl
         protected override void OnLoad(EventArgs e)
         {
             // Subscribe before any country is chosen, so setting the country below can refill the
-            // state list before the state is picked at line 95.
+            // state list before the state is picked.
             ddfCountry.SelectedIndexChanged += new DropDownFieldCtrl.SelectedIndexChangedEventHandler(ddfCountry_SelectedIndexChanged);
             ddfCountry.Items = Iso3166.GetCountryNames().ToArray();
 

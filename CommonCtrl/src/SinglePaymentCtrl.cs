@@ -329,7 +329,6 @@ namespace CommonCtrl
             {
                 // Clears any earlier error first, so a corrected total loses its mark.
                 c.SetError(null);
-                System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-US");
                 if (c.Value.Length == 0)
                 {
                     valid = false;
@@ -365,7 +364,7 @@ namespace CommonCtrl
         public void AddPaymentControl(Control ctrl)
         {
             flowLayoutPanelLeft.Controls.Add(ctrl);
-            _paymentControl = ctrl as Control;
+            _paymentControl = ctrl;
         }
 
         /// <summary>
