@@ -1,6 +1,6 @@
 /*
  * Stand-in for the vendor's native PIN-pad library IngenicoCPX (the i-3070 PIN pad), built by
- * the 005 build with gcc as libIngenicoCPX.so. It answers the calls of 005's driver as the pad
+ * the Ingenico3070CL build with gcc as libIngenicoCPX.so. It answers the calls of its driver as the pad
  * would. What the customer does on the pad comes from the text file named by the environment
  * variable INGENICO_PAD, one "name=value" a line:
  *   track1=B4506445006931933^DOE/JOHN^3012120   the card's tracks, without sentinels; no

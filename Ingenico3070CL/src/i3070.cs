@@ -31,7 +31,7 @@ namespace Ingenico3070CL
         #region Fields
         private static AutoResetEvent _evtConnected = new AutoResetEvent(false);
         private static AutoResetEvent _evtCardSwiped = new AutoResetEvent(false);
-        private static int _connectionState = 1; //1= Disconnected
+        private static int _connectionState = CPX_CONNECT_STATE_DISCONNECTED;
         private static string m_tpk = "";
         private static string m_tak = "";
         private static int m_keyindex = 1;
@@ -232,9 +232,7 @@ namespace Ingenico3070CL
 
             int iStatus;
 
-            string stripedelement = args;
-
-            string[] ieargs = stripedelement.Split('|');
+            string[] ieargs = args.Split('|');
 
             m_amount = ieargs[0];                                                       //Amount
             m_transactioncode = ieargs[1];                                              //Transaction type
@@ -339,8 +337,8 @@ namespace Ingenico3070CL
             string languagechunk = track.Track2.Substring(track.Track2.Length - 2, 2);
             string servicecodechunk = track.Track2.Substring(track.Track2.IndexOf("=") + 5, 3);
 
-            AddLogEntry("Language Chunk: " + languagechunk.ToString());
-            AddLogEntry("Service Chunk: " + servicecodechunk.ToString());
+            AddLogEntry("Language Chunk: " + languagechunk);
+            AddLogEntry("Service Chunk: " + servicecodechunk);
 
             switch (languagechunk)
             {
@@ -492,7 +490,7 @@ namespace Ingenico3070CL
                     StringBuilder pinblock = new StringBuilder();
 
                     AddLogEntry("Prompt for Pin Entry...");
-                    iStatus = cpxMSPinWithDisplayWait(10, 4, 0, accnt.ToString(), 0, null, null, "PIN=", 1, 1, keyindicator, prompt, null, null, 12, pinblock);
+                    iStatus = cpxMSPinWithDisplayWait(10, 4, 0, accnt, 0, null, null, "PIN=", 1, 1, keyindicator, prompt, null, null, 12, pinblock);
 
                     m_pinblock = pinblock.ToString();
                     AddLogEntry("Result: " + iStatus.ToString());
@@ -628,7 +626,7 @@ namespace Ingenico3070CL
                             if (responseData.Response.ResponseIndicator == "A")
                             {
                                 AddLogEntry("Reversing approved transaction...");
-                                if (Van.CanadaDebitMacReversal(m_merchantid, m_merchantkey, PraseTrackData(m_trackdata), m_pinblock, m_keyindex.ToString(), m_accounttype, m_serialnumber, responseData.TransactionResponse.VANReference, m_amount))
+                                if (Van.CanadaDebitMacReversal(m_merchantid, m_merchantkey, ParseTrackData(m_trackdata), m_pinblock, m_keyindex.ToString(), m_accounttype, m_serialnumber, responseData.TransactionResponse.VANReference, m_amount))
                                 {
                                     AddLogEntry("Transaction reversed");
                                 }
@@ -688,7 +686,7 @@ namespace Ingenico3070CL
                 int iresult;
                 string macsequence = m_macsequence//Transaction sequence from server
                                      + m_transactioncode                             //Transaction Type
-                                     + this.CardNumber.PadRight(19, ' ').ToString()  //Card Number
+                                     + this.CardNumber.PadRight(19, ' ')  //Card Number
                                      + m_amount.PadLeft(8, '0')                      //Transaction Amount
                                      + m_sequencenumber                              //Ingenico Transaction Sequence
                                      + acctype.ToString() //Determine the account type
@@ -707,7 +705,7 @@ namespace Ingenico3070CL
                 AddLogEntry("Assemble debit capture data");
                 _data = _data
                         + pad + m_pinblock         //Pin Block
-                        + pad + m_macvalue.ToString()//Transaction Mac
+                        + pad + m_macvalue//Transaction Mac
                         + pad + m_serialnumber          //Device Serial Number
                         + pad + m_keyindex              //Key Index
                         + pad + m_accounttype;          //Account Type
@@ -887,7 +885,7 @@ namespace Ingenico3070CL
             return auxData;
         }
 
-        private string PraseTrackData(string data)
+        private string ParseTrackData(string data)
         {
             int start = data.IndexOf(';');
     
