@@ -393,17 +393,17 @@ namespace iPP320CL
 
                 // Perform PIN Block
 
-                string pp = CardNumber;
-                pp = pp.Substring(0, pp.Length - 1); // Exclude check digit
-                pp = pp.PadLeft(12, '0');
-                pp = pp.Substring(pp.Length - 12, 12); // Exclude first 3
+                string accountNumber = CardNumber;
+                accountNumber = accountNumber.Substring(0, accountNumber.Length - 1); // Exclude check digit
+                accountNumber = accountNumber.PadLeft(12, '0');
+                accountNumber = accountNumber.Substring(accountNumber.Length - 12, 12); // Exclude first 3
                 // Set bit length
-                pp = pp.PadLeft(16, '0');
+                accountNumber = accountNumber.PadLeft(16, '0');
 
                 AddLogEntry("Get PIN Block");
 
                 tmpmsg = m_languageid == "FR-CA" ? "COMPOSEZ NIP +OK" : "ENTER PIN AND OK";
-                if ((res = m_cpx.MSPinWithDisplayWait(10, 4, 0, pp, 1, "B11D5052F2489D38", null, "PIN=", 1, 1, 255, tmpmsg, null, null, 12, out m_pinblock)) != 0)
+                if ((res = m_cpx.MSPinWithDisplayWait(10, 4, 0, accountNumber, 1, "B11D5052F2489D38", null, "PIN=", 1, 1, 255, tmpmsg, null, null, 12, out m_pinblock)) != 0)
                 {
                     Reset();
                     AddLogEntry(String.Format("Failed, {0}", res));
@@ -449,7 +449,7 @@ namespace iPP320CL
 
                 m_cpx.MacCalculationAsciiVarMode(1, 1, "1111111111111111", null, input, out m_macvalue);
 
-                m_data = String.Format("{0}{1}{2}{1}{3}{1}{4}{1}{5}{1}{6}", m_data, PAD, m_pinblock, m_macvalue, m_serialnumber, m_keyindex, (int)m_accountType == 0 ? 'C' : 'S');
+                m_data = String.Format("{0}{1}{2}{1}{3}{1}{4}{1}{5}{1}{6}", m_data, PAD, m_pinblock, m_macvalue, m_serialnumber, m_keyindex, m_accountType == AccountType.CHECKING ? 'C' : 'S');
             }
 
 
@@ -463,10 +463,10 @@ namespace iPP320CL
         /// <param name="args">The response from VAR.</param>
         public int AfterCaptureData(ref string args)
         {
-            string l_1 = "ERROR";
-            string l_2 = "";
-            string l_3 = "";
-            string l_4 = "";
+            string message1 = "ERROR";
+            string message2 = "";
+            string message3 = "";
+            string message4 = "";
             try
             {
                 AddLogEntry("After Capture Data");
@@ -492,36 +492,36 @@ namespace iPP320CL
                             string tpk = "";
                             string tak = "";
                             string rmac = "";
-                            string nek = m_keyindex.ToString();
+                            string newKeyIndex = m_keyindex.ToString();
 
-                            var aka = ParseAuxiliaryData(response.TransactionResponse.AuxiliaryData);
+                            var auxData = ParseAuxiliaryData(response.TransactionResponse.AuxiliaryData);
                             
-							if (aka.ContainsKey("MAC"))
+							if (auxData.ContainsKey("MAC"))
 							{
-								rmac = aka["MAC"];
+								rmac = auxData["MAC"];
 							}
-							if (aka.ContainsKey("RRN"))
+							if (auxData.ContainsKey("RRN"))
 							{
-								rr = aka["RRN"];
+								rr = auxData["RRN"];
 							}
-							if (aka.ContainsKey("TN"))
+							if (auxData.ContainsKey("TN"))
 							{
-								tn = aka["TN"];
+								tn = auxData["TN"];
 							}
-							if (aka.ContainsKey("TPK"))
+							if (auxData.ContainsKey("TPK"))
 							{
-								tpk = aka["TPK"];
+								tpk = auxData["TPK"];
 							}
-							if (aka.ContainsKey("TAK"))
+							if (auxData.ContainsKey("TAK"))
 							{
-								tak = aka["TAK"];
+								tak = auxData["TAK"];
 							}
-							if (aka.ContainsKey("EK"))
+							if (auxData.ContainsKey("EK"))
 							{
-								nek = aka["EK"];
+								newKeyIndex = auxData["EK"];
 							}
 
-							bool keyIndexChanged = nek != m_keyindex.ToString();
+							bool keyIndexChanged = newKeyIndex != m_keyindex.ToString();
 							if (keyIndexChanged)
 							{
 								AddLogEntry("Response indicates key index change");
@@ -550,8 +550,8 @@ namespace iPP320CL
                                 {
                                     AddLogEntry("Reversing approved transaction...");
 									if (CommonCL.Van.CanadaDebitMacReversal(m_merchantid, m_merchantkey,
-																		   PraseTrackData(m_trackdata), m_pinblock, m_keyindex.ToString(),
-																		   (int)m_accountType == 0 ? "C" : "S", m_serialnumber,
+																		   ParseTrackData(m_trackdata), m_pinblock, m_keyindex.ToString(),
+																		   m_accountType == AccountType.CHECKING ? "C" : "S", m_serialnumber,
 																		   response.TransactionResponse.VANReference,
 																		   m_amount))
                                     {
@@ -568,17 +568,17 @@ namespace iPP320CL
                                 LoadSessionKeys(tpk, tak, m_serialnumber);
                                 m_tak = tak;
                                 m_tpk = tpk;
-                                m_keyindex = Convert.ToInt32(nek);
+                                m_keyindex = Convert.ToInt32(newKeyIndex);
                             }
                         }
-                        l_1 = response.Response.ResponseMessage;
+                        message1 = response.Response.ResponseMessage;
                     }
 
                 AddLogEntry("Display transaction results");
 
                 m_cpx.Beep(1);
 
-                m_cpx.Display(l_1, l_2, l_3, l_4);
+                m_cpx.Display(message1, message2, message3, message4);
 
                 Thread.Sleep(3000);
 
@@ -847,13 +847,13 @@ namespace iPP320CL
 
         Dictionary<string, string> ParseAuxiliaryData(string data)
 		{
-		    var dir = new Dictionary<string, string>();
-            string[] ak = data.Split('#');
-		    foreach (string a in ak)
+		    var auxData = new Dictionary<string, string>();
+            string[] pairs = data.Split('#');
+		    foreach (string a in pairs)
 		    {
-		        dir[a.Substring(0, 4).Trim()] = a.Substring(4);
+		        auxData[a.Substring(0, 4).Trim()] = a.Substring(4);
 		    }
-		    return dir;
+		    return auxData;
 		}
 
 		private int LoadSessionKeys(string tpk, string tak, string serialNumber)
@@ -877,7 +877,7 @@ namespace iPP320CL
 			return 0;
 		}
 
-		private string PraseTrackData(string data)
+		private string ParseTrackData(string data)
 		{
 			int start = data.IndexOf(';');
 			if (start > -1)
