@@ -100,17 +100,15 @@ namespace RemoteObjectCL {
     /// <returns>A proxy object of Type T.  This object is used like any other proxy object.  It pipes
     /// the calls to the host process.</returns>
     public T GetObject() {
-      IpcChannel temp;
+      IpcChannel channel;
 
       if ( !IsChannelRegistered() ) {
-        temp = IpcRemotingUtil.CreateIpcChannelWithUniquePortName();
-        ChannelServices.RegisterChannel( temp, false );
+        channel = IpcRemotingUtil.CreateIpcChannelWithUniquePortName();
+        ChannelServices.RegisterChannel( channel, false );
       }
 
-      Object obj = Activator.GetObject( typeof( T ),
+      return (T)Activator.GetObject( typeof( T ),
         string.Format( "ipc://{0}/{1}", PortName, ObjectUri ) );
-
-      return ( (T)obj );
     }
 
     bool IsChannelRegistered() {

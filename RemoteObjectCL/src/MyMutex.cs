@@ -5,10 +5,10 @@ namespace RemoteObjectCL
 {
   public class MyMutex:IDisposable
   {
-    private IntPtr _ipHMutex = new IntPtr(0);
+    private IntPtr _ipHMutex = IntPtr.Zero;
 
     public void Create( Boolean own, string name ) {
-      IntPtr attributes = new IntPtr(0);
+      IntPtr attributes = IntPtr.Zero;
 
       _ipHMutex = Win32Calls.CreateMutex( attributes, own, name );
 
