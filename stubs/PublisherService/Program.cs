@@ -1,4 +1,4 @@
-// Stand-in for the publisher web service, which can't be had here: the contract of 008's service
+// Stand-in for the publisher web service, which can't be had here: the contract of SEHost32's service
 // reference over BasicHttpBinding, kept in memory.
 //   PublisherService <port>    serves http://127.0.0.1:<port>/PublisherService
 // Any non-empty token is taken; a data provider's queue opens at its first use. Register opens it

@@ -556,14 +556,14 @@ namespace SEHost32
 
                 PublisherService.PublisherServiceClient proxy = null;
 
-                bool _aborted = false;
+                bool _closed = false;
 
                 try
                 {
                     proxy = new PublisherService.PublisherServiceClient();
 
                     // Logging
-                    WriteEntry(string.Format("Requesting subscriber messages"));
+                    WriteEntry("Requesting subscriber messages");
 
                     // Build request
                     PublisherGetSubscriptionsRequestModel _request = new PublisherGetSubscriptionsRequestModel();
@@ -584,7 +584,7 @@ namespace SEHost32
 
                     // Set once the proxy is closed, so that an error in message processing does
                     // not also abort the closed proxy.
-                    _aborted = true;
+                    _closed = true;
 
                     // Check the  response
                     if (_response.Response.StatusCode == 200)
@@ -596,7 +596,7 @@ namespace SEHost32
 
                             foreach (MessageModel message in _response.Messages)
                             {
-                                DataProviderWorkItem _d = new DataProviderWorkItem()
+                                DataProviderWorkItem _workItem = new DataProviderWorkItem()
                                 {
                                     Complete = new ManualResetEvent(false),
                                     Message = message,
@@ -607,7 +607,7 @@ namespace SEHost32
                                 };
 
                                 // Update the message
-                                DataProviderWorkItem.DoWork(_d);
+                                DataProviderWorkItem.DoWork(_workItem);
                             }
                         }
                     }
@@ -621,7 +621,7 @@ namespace SEHost32
                     WriteEntry(string.Format("Exception when requesting subscriber messages, {0}", ex.Message));
 
                     // Abort if neccessary
-                    if (proxy != null && !_aborted) proxy.Abort();
+                    if (proxy != null && !_closed) proxy.Abort();
                 }
 
                 // Reached on both the success and the error paths because every exception is
