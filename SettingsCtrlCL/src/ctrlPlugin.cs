@@ -68,7 +68,7 @@ namespace SettingsCtrlCL
 
         private void btnOptions_Click(object sender, EventArgs e)
         {
-            int rt = Configure();
+            Configure();
             // A provider that failed while configuring was taken out of publishing.
             if (Publishing.GetDataProvider(DataExtensionSetting.Id) == null)
             {
@@ -183,14 +183,14 @@ namespace SettingsCtrlCL
 
             // Save the temporary route setting
 
-            string con = AppDomain.CurrentDomain.BaseDirectory + DataExtensionSetting.Id + ".SETTINGS";
+            string settingsFile = AppDomain.CurrentDomain.BaseDirectory + DataExtensionSetting.Id + ".SETTINGS";
             
             // The setting is written to disk before configuring so that, on success, the possibly
             // edited copy can be read back from the same file; the file name is the extension id
             // plus ".SETTINGS" in the application base directory.
             try
             {
-                File.WriteAllText(con, Serializer<DataExtensionSetting>.ToString(DataExtensionSetting));            
+                File.WriteAllText(settingsFile, Serializer<DataExtensionSetting>.ToString(DataExtensionSetting));            
             }
             catch (Exception exc)
             {
@@ -245,9 +245,9 @@ namespace SettingsCtrlCL
                         // If the settings file is gone, the configuration is treated as not
                         // applied: Settings stays unchanged and Configured is not raised, although
                         // 0 is still returned.
-                        if (File.Exists(con))
+                        if (File.Exists(settingsFile))
                         {
-                            DataExtensionSetting = Serializer<DataExtensionSetting>.FromString(File.ReadAllText(con));
+                            DataExtensionSetting = Serializer<DataExtensionSetting>.FromString(File.ReadAllText(settingsFile));
                              
                             Settings = DataExtensionSetting.Settings;
 
@@ -345,7 +345,7 @@ namespace SettingsCtrlCL
                 bool hasRoutes = false;
                 try
                 {
-                    Log.WriteEntry(string.Format("Checking if Plugin has connections"));
+                    Log.WriteEntry("Checking if Plugin has connections");
                     this.Cursor = Cursors.WaitCursor;
                     PluginFactoryConfiguration pf = new PluginFactoryConfiguration();
                     pf.Settings = Settings;
@@ -374,7 +374,7 @@ namespace SettingsCtrlCL
                 }
                 try
                 {
-                    Log.WriteEntry(string.Format("Removing Plugin from cloud"));
+                    Log.WriteEntry("Removing Plugin from cloud");
                     CytaNixPublisher.RemoveDataProviderFromCloud(CytaNixSettings.ModuleID, 
                                                                         CytaNixSettings.AccessToken, 
                                                                         DataExtensionSetting.Id);

@@ -26,7 +26,7 @@ namespace SettingsCtrlCL
                 _accounts.AddRange(Serializer<GatewayAccountSetting[]>.FromString(Settings.GatewayAccounts));
             }
 
-            PopulateAcocunts();
+            PopulateAccounts();
         }
 
         public void Save()
@@ -78,10 +78,10 @@ namespace SettingsCtrlCL
                 _accounts.Remove(remove);
             }
 
-            PopulateAcocunts();
+            PopulateAccounts();
         }
 
-        private void PopulateAcocunts()
+        private void PopulateAccounts()
         {
             clbAccounts.Items.Clear();
             foreach (GatewayAccountSetting g in _accounts)
@@ -100,17 +100,17 @@ namespace SettingsCtrlCL
 
             if (e.NewValue == CheckState.Checked)
             {
-                var x = (from p in _accounts where p.IsDefault select p);
+                var defaults = (from p in _accounts where p.IsDefault select p);
 
-                for (int i = 0; i < x.ToArray().Length; i++)
+                for (int i = 0; i < defaults.ToArray().Length; i++)
                 {
-                    x.ToArray()[i].IsDefault = false;
+                    defaults.ToArray()[i].IsDefault = false;
                 }
 
-                var s = (from p in _accounts where p.GatewayID == gatewayId select p);
-                if (s.ToArray().Length > 0)
+                var matches = (from p in _accounts where p.GatewayID == gatewayId select p);
+                if (matches.ToArray().Length > 0)
                 {
-                    s.ToArray()[0].IsDefault = true;
+                    matches.ToArray()[0].IsDefault = true;
                 }
                 
                 for(int i = 0; i < clbAccounts.Items.Count; i++)
@@ -124,10 +124,10 @@ namespace SettingsCtrlCL
             }
             else
             {
-                var s = (from p in _accounts where p.GatewayID == gatewayId select p);
-                if (s.ToArray().Length > 0)
+                var matches = (from p in _accounts where p.GatewayID == gatewayId select p);
+                if (matches.ToArray().Length > 0)
                 {
-                    s.ToArray()[0].IsDefault = false;
+                    matches.ToArray()[0].IsDefault = false;
                 }
             }
         }
