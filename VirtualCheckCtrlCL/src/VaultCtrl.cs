@@ -201,9 +201,7 @@ namespace VirtualCheckCtrlCL
         
         private void PopulateAccountTypes()
         {
-            IEnumerable<string> s = _accountTypes.Select(p => p.Text);
-
-            this.ddlAccountType.Items = s.ToArray();
+            this.ddlAccountType.Items = _accountTypes.Select(p => p.Text).ToArray();
         }
 
         public void SetFormFieldFocus()

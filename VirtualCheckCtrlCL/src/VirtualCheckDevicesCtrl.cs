@@ -55,30 +55,28 @@ namespace VirtualCheckCtrlCL
 
             foreach (string dir in dirs)
             {
-                string[] filePath = Directory.GetFiles(dir, "*.dll");
+                string[] files = Directory.GetFiles(dir, "*.dll");
 
-                foreach (string file in filePath)
+                foreach (string file in files)
                 {
                     // Any file that fails to load or create a device is skipped without notice.
                     try
                     {
                         var loader = new DeviceLoader<IVirtualCheckDevice>(file);
 
-                        object o = loader.CreateObject();
-
-                        var iObject = o as IVirtualCheckDevice;
+                        var iObject = loader.CreateObject();
                         if (iObject != null)
                         {
-                            VirtualCheckDevice s = new VirtualCheckDevice();
+                            VirtualCheckDevice device = new VirtualCheckDevice();
 
                             // Items hold only the device name, and name lookups take the first
                             // match, so names should be unique.
                             this.clbDevices.Items.Add(iObject.DeviceName);
 
-                            s.IDevice = iObject;
-                            s.FilePath = file;
+                            device.IDevice = iObject;
+                            device.FilePath = file;
 
-                            _devices.Add(s);
+                            _devices.Add(device);
                         }
                     }
                     catch (Exception)

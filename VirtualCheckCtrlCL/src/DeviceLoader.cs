@@ -16,10 +16,7 @@ namespace VirtualCheckCtrlCL {
       Type foundType = FindMatch(assem);
 
       if (foundType != null) {
-        IVirtualCheckDevice newCommObj = (IVirtualCheckDevice)
-            assem.CreateInstance(foundType.FullName);
-
-        return newCommObj;
+        return (IVirtualCheckDevice)assem.CreateInstance(foundType.FullName);
       }
 
       return null;
@@ -39,11 +36,11 @@ namespace VirtualCheckCtrlCL {
     private Type FindMatch(Assembly assem) {
       // Search all types of the provided assembly looking for a match
       Type[] types = assem.GetTypes();
-      Type chip = typeof(IVirtualCheckDevice);
+      Type interfaceType = typeof(IVirtualCheckDevice);
 
       foreach (Type aType in types) {
         // Return the first class implementing the interface that can be created
-        if (chip.IsAssignableFrom(aType) && !aType.IsAbstract) {
+        if (interfaceType.IsAssignableFrom(aType) && !aType.IsAbstract) {
           return aType;
         }
       }
